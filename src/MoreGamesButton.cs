@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MoreGamesButton : MonoBehaviour {
+	public void moreGames(){
+		NoodleNewsHandler.moreGames ();
+	}
+}
