@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using AppAdvisory.Social;
 using System.Collections.Generic;
 using System;
 using System.Security.Cryptography;

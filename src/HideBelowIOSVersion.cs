@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.iOS;
 
 /// <summary>
 /// Holds only version thresholds; Start does nothing.

@@ -228,8 +228,8 @@ public class OptionsManager : MonoBehaviour
     public void clearData()
     {
         AudioManager.PlayButtonPress();
-        // This wipes PlayerPrefs only; ObscuredPrefs keys are written through ObscuredPrefs and
-        // are not deleted by name here.
+        // ObscuredPrefs keys are stored in PlayerPrefs under the same names, so this wipes them
+        // too, along with everything PlayerPrefsSerializer saved.
         PlayerPrefs.DeleteAll();
     }
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
-using UnityEngine.Rendering;
 using CodeStage.AntiCheat.ObscuredTypes;
 using TMPro;
 

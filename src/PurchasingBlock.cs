@@ -1,4 +1,3 @@
-using AnimationManager;
 using UnityEngine;
 
 /// <summary>

@@ -277,6 +277,7 @@ public class PuzzleGenerator : MonoBehaviour
                 savePuzzles.AddPuzzle(puzzle);
             }
         }
+        PlayerPrefsSerializer.SaveFileES("PuzzlePacks/standardPuzzles/" + filename + ".bytes", savePuzzles);
     }
 
     void generateNewPuzzle(int index)

@@ -107,6 +107,7 @@ public class TextAssetPuzzleGenerator : MonoBehaviour
         foreach (PuzzleData p in generatedPuzzles) {
             puzzles.AddPuzzle(p);
         }
+        PlayerPrefsSerializer.SaveFileES("PuzzlePacks/standardPuzzles/" + puzzleName + ".bytes", puzzles);
     }
 
     /// <summary>

@@ -77,7 +77,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
     }
     void Start() {
     }
-    public void setupPuzzle(StoredPuzzles.CompressedPuzzle puzzleData, string puzzleName, LevelGroup pack) {
+    public void setupPuzzle(StoredPuzzles.CompressedPuzzle puzzleData, string puzzleName, LevelGroup pack = null) {
         currentPuzzleTitle = puzzleName.Replace("_", "-");
         tx_score_block.gameObject.SetActive(true);
         tx_score.transform.localPosition = tx_score.transform.localPosition.MoveXTo(-1.66f);

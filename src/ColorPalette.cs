@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// The colour themes and the one in use (saved by the callers as "colorPalette").
+/// </summary>
+public class ColorPalette : MonoBehaviour
+{
+    public Palette[] palettes;
+    public int curPalette;
+    public Camera[] cameras;
+    public TypeShiftPuzzleManager puzzleManager;
+
+    public void nextPalette()
+    {
+        curPalette = (curPalette + 1) % palettes.Length;
+    }
+
+    /// <summary>
+    /// Paints the cameras' background with the palette's dark colour and has the puzzle manager
+    /// recolour its tiles. A saved index outside the list (fewer palettes now) falls back to 0.
+    /// </summary>
+    public void setPaletteColors()
+    {
+        if (curPalette < 0 || curPalette >= palettes.Length)
+        {
+            curPalette = 0;
+        }
+        foreach (Camera c in cameras)
+        {
+            c.backgroundColor = palettes[curPalette].bgDark;
+        }
+        if (puzzleManager != null)
+        {
+            puzzleManager.gameObject.SendMessage("updateColors");
+        }
+    }
+}

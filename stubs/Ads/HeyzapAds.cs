@@ -1,0 +1,61 @@
+// Stand-in for the Heyzap ads SDK entry point: no ad network is reachable, so nothing is ever
+// fetched. Also holds the playback used when a test makes an ad available.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Heyzap
+{
+    public static class HeyzapAds
+    {
+        public static string PublisherId;
+        public static int Options;
+        static readonly List<Action> playing = new List<Action>();
+
+        public static void Start(string publisher_id, int options)
+        {
+            PublisherId = publisher_id;
+            Options = options;
+            Debug.Log("Heyzap: started (options " + options + "), no ad network");
+        }
+
+        public static void ShowMediationTestSuite()
+        {
+            Debug.Log("Heyzap: mediation test suite has no networks to show");
+        }
+
+        // Test hook: stop ads being played and forget availability, listeners and fetch counts.
+        public static void TestReset()
+        {
+            foreach (Action tick in playing)
+            {
+                EngineHost.onFrame -= tick;
+            }
+            playing.Clear();
+            HZInterstitialAd.TestReset();
+            HZIncentivizedAd.TestReset();
+        }
+
+        // Plays an ad as the device would: each step's states reach the listener on its own later frame.
+        internal static void Play(Action<string> raise, params string[][] steps)
+        {
+            int next = 0;
+            Action tick = null;
+            tick = () =>
+            {
+                string[] states = steps[next++];
+                if (next == steps.Length)
+                {
+                    EngineHost.onFrame -= tick;
+                    playing.Remove(tick);
+                }
+                foreach (string state in states)
+                {
+                    raise(state);
+                }
+            };
+            playing.Add(tick);
+            EngineHost.onFrame += tick;
+        }
+    }
+}

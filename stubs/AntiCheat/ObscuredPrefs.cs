@@ -1,0 +1,77 @@
+// Stand-in for the anti-cheat toolkit's ObscuredPrefs: the same keys in Unity's PlayerPrefs, stored
+// plainly (PlayerPrefs.DeleteAll clears them too). Bools are stored as ints 0/1.
+using UnityEngine;
+
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+    public static class ObscuredPrefs
+    {
+        // Kept only so the call has an effect that can be checked; nothing is encrypted.
+        public static string CryptoKey = string.Empty;
+
+        public static void SetNewCryptoKey(string newKey)
+        {
+            CryptoKey = newKey;
+        }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return PlayerPrefs.GetInt(key, defaultValue);
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            PlayerPrefs.SetInt(key, value);
+        }
+
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            return PlayerPrefs.GetFloat(key, defaultValue);
+        }
+
+        public static void SetFloat(string key, float value)
+        {
+            PlayerPrefs.SetFloat(key, value);
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return PlayerPrefs.GetString(key, defaultValue);
+        }
+
+        public static void SetString(string key, string value)
+        {
+            PlayerPrefs.SetString(key, value);
+        }
+
+        public static bool GetBool(string key, bool defaultValue = false)
+        {
+            return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
+        }
+
+        public static void SetBool(string key, bool value)
+        {
+            PlayerPrefs.SetInt(key, value ? 1 : 0);
+        }
+
+        public static bool HasKey(string key)
+        {
+            return PlayerPrefs.HasKey(key);
+        }
+
+        public static void DeleteKey(string key)
+        {
+            PlayerPrefs.DeleteKey(key);
+        }
+
+        public static void DeleteAll()
+        {
+            PlayerPrefs.DeleteAll();
+        }
+
+        public static void Save()
+        {
+            PlayerPrefs.Save();
+        }
+    }
+}

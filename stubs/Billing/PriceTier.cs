@@ -1,0 +1,34 @@
+// Stand-in for the App Store price tier of IOS Native's StoreKit. Zero-based like the store's
+// (Tier1 is 0), and a struct rather than an enum so that both `(int)tier + 1` and `int x = tier + 1`
+// compile: it converts implicitly to int.
+namespace SA.IOSNative.StoreKit
+{
+    public struct PriceTier
+    {
+        public static readonly PriceTier Tier1 = new PriceTier(0), Tier2 = new PriceTier(1), Tier3 = new PriceTier(2),
+            Tier4 = new PriceTier(3), Tier5 = new PriceTier(4), Tier6 = new PriceTier(5), Tier7 = new PriceTier(6),
+            Tier8 = new PriceTier(7), Tier9 = new PriceTier(8), Tier10 = new PriceTier(9);
+
+        readonly int value;
+
+        PriceTier(int value)
+        {
+            this.value = value;
+        }
+
+        public static implicit operator int(PriceTier tier)
+        {
+            return tier.value;
+        }
+
+        public static explicit operator PriceTier(int value)
+        {
+            return new PriceTier(value);
+        }
+
+        public override string ToString()
+        {
+            return "Tier" + (value + 1);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for IOS Native StoreKit's answers: a transaction's result and state, and a restore's result.
+using SA.Common.Models;
+
+namespace SA.IOSNative.StoreKit
+{
+    public enum PurchaseState
+    {
+        Purchased = 0,
+        Restored = 1,
+        Deferred = 2,
+        Failed = 3
+    }
+
+    public class PurchaseResult : Result
+    {
+        public PurchaseResult(string productIdentifier, PurchaseState state, Error error = null) : base(error)
+        {
+            ProductIdentifier = productIdentifier;
+            State = state;
+        }
+
+        public string ProductIdentifier { get; private set; }
+        public PurchaseState State { get; private set; }
+    }
+
+    public class RestoreResult : Result
+    {
+    }
+}
