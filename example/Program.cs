@@ -17,9 +17,16 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        Start(args);
-        Host.RunCommands(Console.In, Console.Out);
+        Run(args, Console.In, Console.Out);
         return 0;
+    }
+
+    /// <summary>Starts the scene, runs the commands until the input ends, then quits (Unity saves PlayerPrefs on quit).</summary>
+    public static void Run(string[] args, TextReader input, TextWriter output)
+    {
+        Start(args);
+        Host.RunCommands(input, output);
+        PlayerPrefs.Save();
     }
 
     public static void Start(string[] args)

@@ -25,8 +25,7 @@ public static class Play
         Console.SetOut(output);
         try
         {
-            Program.Start(args);
-            Host.RunCommands(new StringReader(string.Join("\n", commands)), output);
+            Program.Run(args, new StringReader(string.Join("\n", commands)), output);
         }
         finally
         {
