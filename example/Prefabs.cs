@@ -35,7 +35,10 @@ public static class Prefabs
         GameObject tile = EngineHost.MakePrefab("Tile");
         tile.tag = "Tile";
         tile.AddComponent<BoxCollider>().size = new Vector3(1, 1, 1);
-        GameScene.Wire(tile.AddComponent<SafeWordsTile>());
+        SafeWordsTile t = tile.AddComponent<SafeWordsTile>();
+        GameScene.Wire(t);
+        t.letter_hilight.gameObject.SetActive(false);
+        t.backgroundAnim.gameObject.SetActive(false);
         return tile;
     }
 }
