@@ -44,7 +44,6 @@ public static class GameScene
         new[] { typeof(TutorialBox) },
         new[] { typeof(PurchasingBlock) },
         new[] { typeof(waitingAnimator) },
-        new[] { typeof(BackDrag), typeof(BoxCollider) },
     };
 
     /// <summary>Buttons a player taps: name (= the message sent), the receiver, and the field that holds the button, if any.</summary>
@@ -116,7 +115,6 @@ public static class GameScene
         }
         Get<TypeShiftPuzzleManager>().puzzleCamera = puzzleCamera.GetComponent<tk2dCamera>();
         Get<TypeShiftPuzzleManager>().uiCamera = uiCamera.GetComponent<tk2dCamera>();
-        Get<BackDrag>().camera = uiCamera.GetComponent<Camera>();
         puzzleCamera.AddComponent<TweetAScreenshot>();
 
         BuildBoard(Get<TypeShiftPuzzleManager>(), puzzleCamera);
@@ -136,6 +134,7 @@ public static class GameScene
         Get<MainMenuManager>().updateNotes = Child(Get<MainMenuManager>().transform, "updateNotes");
         Get<MainMenuManager>().updateNotes.AddComponent<closeMessage>();
         Button("close", Get<MainMenuManager>().updateNotes.transform, Get<MainMenuManager>().updateNotes);
+        Get<MainMenuManager>().updateNotes_textBox = Child(Get<MainMenuManager>().updateNotes.transform, "updateNotes_textBox").AddComponent<TextMeshPro>();
 
         for (int i = 0; i < buttons.GetLength(0); i++)
         {
@@ -147,6 +146,9 @@ public static class GameScene
                 field.SetValue(target, field.FieldType == typeof(GameObject) ? (object)button : button.GetComponent<TWButton>());
             }
         }
+        // The puzzle's back button walks back through the menus: MenuManager receives its "back".
+        Get<TypeShiftPuzzleManager>().backButton.GetComponent<TWButton>().target = Get<MenuManager>().gameObject;
+        BuildLeaderboard(Get<GameLeaderboardObject>(), Get<GamecenterHandler>());
         foreach (Component c in managers.Values.Where(c => c != null).ToList())
         {
             Wire(c);
@@ -166,6 +168,16 @@ public static class GameScene
             menu.SetActive(false);
         }
         menus.mainMenu.transform.position = new Vector3(100, 0, 0);
+        // The drag-back strip sits on the left edge of each menu that is opened from another.
+        foreach (GameObject menu in new[] { menus.levelMenu, menus.favoritedWords, menus.buyHints })
+        {
+            BackDrag drag = Child(menu.transform, "BackDrag").AddComponent<BackDrag>();
+            drag.gameObject.AddComponent<BoxCollider>();
+            drag.transform.localPosition = new Vector3(-3, 0, 0);
+            drag.menus = menus;
+            drag.camera = uiCamera.GetComponent<Camera>();
+        }
+        Get<PackListManager>().sortTitle.text = "All Packs";
         foreach (GameObject hidden in new[] { Get<TypeShiftPuzzleManager>().definitionUI, Get<TypeShiftPuzzleManager>().levelOverObject,
             Get<TypeShiftPuzzleManager>().clueTutorial, Get<TypeShiftPuzzleManager>().dailyHintTutorial, Get<TypeShiftPuzzleManager>().hideWebViewButton,
             Get<MainMenuManager>().updateNotes, Get<FavoritesListManager>().FavListDefinitionUI, Get<PurchasingBlock>().block,
@@ -173,7 +185,23 @@ public static class GameScene
         {
             hidden.SetActive(false);
         }
+        // The tip box's text sits in its content, so hiding the content hides the tip.
+        Get<TutorialBox>().tutorialText.transform.SetParent(Get<TutorialBox>().content.transform, false);
+        Get<TutorialBox>().content.SetActive(false);
         Get<TypeShiftPuzzleManager>().pauseScreen.transform.localPosition = new Vector3(0, 15, 0);
+        Child(Get<TypeShiftPuzzleManager>().pauseScreen.transform, "pausedText").AddComponent<TextMeshPro>().text = "Paused";
+        Get<TypeShiftPuzzleManager>().resume.transform.SetParent(Get<TypeShiftPuzzleManager>().pauseScreen.transform, false);
+        // The clue help's close button is on the help panel, and the word buttons on their definition
+        // bars, so each shows only while its panel is open.
+        Get<TypeShiftPuzzleManager>().transform.Find("closeClueTutorial").SetParent(Get<TypeShiftPuzzleManager>().clueTutorial.transform, false);
+        foreach (string name in new[] { "showWordDefinition", "hideDefinitionUI", "favoriteWord", "shareWord" })
+        {
+            Get<TypeShiftPuzzleManager>().transform.Find(name).SetParent(Get<TypeShiftPuzzleManager>().definitionUI.transform, false);
+        }
+        foreach (string name in new[] { "shareWord", "hideDefinitionUI" })
+        {
+            Get<FavoritesListManager>().transform.Find(name).SetParent(Get<FavoritesListManager>().FavListDefinitionUI.transform, false);
+        }
         foreach (var p in products)
         {
             PaymentManager.I.AddProduct(p.id, p.tier);
@@ -350,6 +378,8 @@ public static class GameScene
         hp.hint300 = HintButton(hp, "buy300Hints", hp.buy300Hints);
         hp.adButton = Child(hp.transform, "adButton").AddComponent<Button>();
         hp.adButton.onClick.AddListener(hp.watchAdForHints);
+        hp.loadingText = Child(hp.transform, "loadingText");
+        hp.loadingText.AddComponent<TextMeshProUGUI>().text = "Loading video...";
         hp.hintCanvas = hp.gameObject.AddComponent<GraphicRaycaster>();
     }
 
@@ -358,6 +388,22 @@ public static class GameScene
         GameObject go = Child(hp.transform, name);
         go.AddComponent<Button>().onClick.AddListener(handler);
         return go.AddComponent<TextMeshProUGUI>();
+    }
+
+    /// <summary>The daily leaderboard: its buttons and texts inside stuff, so they show and hide with it;
+    /// the cloud handler writes the same names and scores texts.</summary>
+    static void BuildLeaderboard(GameLeaderboardObject lb, GamecenterHandler gc)
+    {
+        lb.stuff = Child(lb.transform, "stuff");
+        foreach (Transform button in Enumerable.Range(0, lb.transform.childCount).Select(i => lb.transform.GetChild(i)).Where(t => t != lb.stuff.transform).ToList())
+        {
+            button.SetParent(lb.stuff.transform, false);
+        }
+        lb.title = Child(lb.stuff.transform, "title").AddComponent<TextMeshPro>();
+        lb.ranks = Child(lb.stuff.transform, "ranks").AddComponent<TextMeshPro>();
+        lb.friendsToggle = Child(lb.stuff.transform, "friendsToggle").AddComponent<TextMeshPro>();
+        gc.namesDisplay = lb.names = Child(lb.stuff.transform, "names").AddComponent<TextMeshPro>();
+        gc.scoresDisplay = lb.scores = Child(lb.stuff.transform, "scores").AddComponent<TextMeshPro>();
     }
 
     static void BuildPalettes(ColorPalette cp, GameObject puzzleCamera, GameObject uiCamera)

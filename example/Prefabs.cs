@@ -15,6 +15,8 @@ public static class Prefabs
         Resources.RegisterPrefab("BundleInfo", Make<BundleInfo>("BundleInfo", "clickBundle"));
         GameObject word = Make<FavoritedWord>("FavoritedWord", "lookupWord");
         GameScene.Button("toggleFav", word.transform, word);
+        // A listed word is a favourite: its heart starts full ("w"; "x" is the empty heart).
+        word.GetComponent<FavoritedWord>().icon.text = "w";
         Resources.RegisterPrefab("FavoritedWord", word);
     }
 

@@ -378,7 +378,7 @@ public class LevelGroup : MonoBehaviour
 
         // Check if there is another unsolved puzzle on the current page
         int levelBoxIndex = nextLevel - currentPage * managedLevels.Count;
-        while (levelBoxIndex < managedLevels.Count && managedLevels[levelBoxIndex].percentDone > 0)
+        while (levelBoxIndex < managedLevels.Count && levelGroupData.levelCompletion[managedLevels[levelBoxIndex].puzzleNumber] > 0)
         {
             levelBoxIndex += 1;
         }

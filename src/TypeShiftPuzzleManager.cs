@@ -1414,6 +1414,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
     }
     public void pause() {
         pauseScreen.transform.localPosition = pauseScreen.transform.localPosition.MoveYTo(0.37f);
+        paused = true;
         resume.buttonEnabled = true;
         NoodleBackHandler.instance.PushToBackStack(unpause);
     }
