@@ -5,19 +5,19 @@ public class LeaderboardTest
     [Fact]
     public void DailyBoardShowsRanksNamesTimesPagesDaysAndFriends()
     {
-        Session.Start(Session.Returning(), "wait 1");
+        Play.Game(Play.Returning(), "wait 1");
         string today = MyRandom.getDailySeed(0).ToString();
-        LeaderboardsManager cloud = Session.Find<LeaderboardsManager>();
+        LeaderboardsManager cloud = Play.Find<LeaderboardsManager>();
         for (int i = 1; i <= 11; i++)
         {
             cloud.SubmitScore(today, "Daily", "player" + i, "Player " + i, "android", 100 + i);
         }
         cloud.SubmitScore(MyRandom.getDailySeed(1).ToString(), "Daily", "early", "Early", "android", 50);
         LocalHighscoreListManager.AddNameToFriendsList("player3", "Ann");
-        LocalHighscoreListManager local = Session.Find<LocalHighscoreListManager>();
+        LocalHighscoreListManager local = Play.Find<LocalHighscoreListManager>();
         local.submitScore(95, LocalHighscoreListManager.CURRENT_LOCAL_USER, "Daily", today);
 
-        string board = Session.Do("tap showHighscores", "wait 1", "screen");
+        string board = Play.More("tap showHighscores", "wait 1", "screen");
         Assert.Contains("stuff/title (0, 0): " + MyRandom.getDayTitle(0) + "\n", board);
         Assert.Contains("stuff/ranks (0, 0): <#00000022>00</color>1.\\n<#00000022>00</color>2.\\n", board);
         Assert.Contains("<#00000022>0</color>10.\\n\n", board);
@@ -26,19 +26,19 @@ public class LeaderboardTest
         Assert.Contains("stuff/scores (0, 0): <#62C7C2>1:35</color>\\n1:41\\n1:42\\n", board);
         Assert.True(local.getScores("Daily", today).scores[0].posted);
 
-        string page2 = Session.Do("tap nextPage", "wait 1", "screen");
+        string page2 = Play.More("tap nextPage", "wait 1", "screen");
         Assert.Contains("<#00000022>0</color>11.\\n", page2);
         Assert.Contains("stuff/names (0, 0): player10\\nplayer11\n", page2);
-        Assert.Contains("names (0, 0): <#62C7C2>You", Session.Do("tap prevPage", "wait 1", "screen"));
+        Assert.Contains("names (0, 0): <#62C7C2>You", Play.More("tap prevPage", "wait 1", "screen"));
 
-        string yesterday = Session.Do("tap prevDay", "wait 1", "screen");
+        string yesterday = Play.More("tap prevDay", "wait 1", "screen");
         Assert.Contains("stuff/title (0, 0): " + MyRandom.getDayTitle(1) + "\n", yesterday);
         Assert.Contains("stuff/names (0, 0): early\n", yesterday);
-        Assert.Contains("stuff/title (0, 0): " + MyRandom.getDayTitle(0) + "\n", Session.Do("tap nextDay", "tap nextDay", "wait 1", "screen"));
+        Assert.Contains("stuff/title (0, 0): " + MyRandom.getDayTitle(0) + "\n", Play.More("tap nextDay", "tap nextDay", "wait 1", "screen"));
 
-        string friends = Session.Do("tap toggle", "wait 1", "screen");
+        string friends = Play.More("tap toggle", "wait 1", "screen");
         Assert.Contains("stuff/friendsToggle (0, 0): - Friends Only -", friends);
         Assert.Contains("stuff/names (0, 0): <#62C7C2>You</color>\\nAnn\n", friends);
-        Assert.DoesNotContain("GameLeaderboardObject", Session.Do("tap quit", "wait 1", "screen"));
+        Assert.DoesNotContain("GameLeaderboardObject", Play.More("tap quit", "wait 1", "screen"));
     }
 }

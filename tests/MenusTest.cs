@@ -7,43 +7,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>A returning player's data, and more commands on the scene the last Play.Game left running.</summary>
+/// <summary>Saved progress for a returning player.</summary>
 public static class Menus
 {
-    public static string Player(Action setup = null)
-    {
-        string data = Play.NewDataFolder();
-        Application.persistentDataPath = data;
-        ObscuredPrefs.SetBool("playedTutorial", true);
-        setup?.Invoke();
-        PlayerPrefs.Save();
-        return data;
-    }
-
-    /// <summary>Returns what the commands printed, the game's log lines included.</summary>
-    public static string More(params string[] commands)
-    {
-        TextWriter console = Console.Out, log = Console.Error;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        Console.SetError(output);
-        try
-        {
-            Array.ForEach(commands, c => Host.Run(c, output));
-        }
-        finally
-        {
-            Console.SetOut(console);
-            Console.SetError(log);
-        }
-        return output.ToString();
-    }
-
-    public static T Get<T>(string name) where T : Component
-    {
-        return EngineHost.AllObjects.First(o => o.name == name).GetComponent<T>();
-    }
-
     /// <summary>Stores a standard pack's progress: each level's completion in order.</summary>
     public static void SaveProgress(string pack, params int[] levels)
     {
@@ -60,7 +26,7 @@ public class MenusTest
     [Fact]
     public void MainMenuShowsDailyNoticeLastPackHintsAndUpdateNotesOnce()
     {
-        string data = Menus.Player(() =>
+        string data = Play.Returning(() =>
         {
             ObscuredPrefs.SetInt("hints", 7);
             Menus.SaveProgress("Vanilla_55_00_33", 95);
@@ -80,15 +46,15 @@ public class MenusTest
     [Fact]
     public void TabsSwitchMenusAndBackWalksOutOfAPuzzle()
     {
-        Play.Game(Menus.Player(), "wait 1");
-        Assert.Contains("PackListManager/sortTitle (100, 0): All Packs", Menus.More("tap packs", "wait 1", "screen"));
-        Assert.Contains("StatsManager/dailyStats (100, 0)", Menus.More("tap stats", "wait 1", "screen"));
-        Assert.Contains("OptionsManager/signIn (100, 0)", Menus.More("tap options", "wait 1", "screen"));
-        string home = Menus.More("tap home", "wait 1", "screen");
-        string dragged = Menus.More("tap loadLastPack", "wait 1", "drag BackDrag 3 0", "wait 1", "screen");
-        string puzzle = Menus.More("tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1", "screen");
-        string level = Menus.More("back", "wait 1", "screen");
-        foreach (string s in new[] { home, dragged, Menus.More("back", "wait 1", "screen") })
+        Play.Game(Play.Returning(), "wait 1");
+        Assert.Contains("PackListManager/sortTitle (100, 0): All Packs", Play.More("tap packs", "wait 1", "screen"));
+        Assert.Contains("StatsManager/dailyStats (100, 0)", Play.More("tap stats", "wait 1", "screen"));
+        Assert.Contains("OptionsManager/signIn (100, 0)", Play.More("tap options", "wait 1", "screen"));
+        string home = Play.More("tap home", "wait 1", "screen");
+        string dragged = Play.More("tap loadLastPack", "wait 1", "drag BackDrag 3 0", "wait 1", "screen");
+        string puzzle = Play.More("tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1", "screen");
+        string level = Play.More("back", "wait 1", "screen");
+        foreach (string s in new[] { home, dragged, Play.More("back", "wait 1", "screen") })
         {
             Assert.Contains("MainMenuManager/packName (100, 0)", s);
             Assert.DoesNotMatch(@"(LevelGroup/tx_packName|OptionsManager/signIn) \(100", s);
@@ -102,7 +68,7 @@ public class MenusTest
     public void StatsShowStreaksAndWithNoAdsTheDailyAndGeneralFigures()
     {
         // The streak carries on from a solved yesterday only; -1 marks a figure never recorded.
-        Func<int, bool, string> stats = (yesterday, noAds) => Play.Game(Menus.Player(() =>
+        Func<int, bool, string> stats = (yesterday, noAds) => Play.Game(Play.Returning(() =>
         {
             string[] keys = { "CurrentDailyStreak", "LongestDailyStreak", "TotalDailyPuzzlesSolved", "TotalDailyPuzzlesAttempted", "TotalDailyTimePlayed",
                 "totalDailySolves_Day_1", "totalDailyTime_Day_1", "totalDailyAttempts_Day_1", "TotalTimePlayed", "TotalPuzzlesSolved", "solvedWithoutCore" };
@@ -136,43 +102,43 @@ public class MenusTest
     public void OptionTogglesStoreTheirOptionAndTakeEffect()
     {
         EtceteraAndroid.scheduledNotifications.Clear();
-        Play.Game(Menus.Player(() => Menus.SaveProgress("Vanilla_55_00_33", Enumerable.Repeat(95, 10).ToArray())),
+        Play.Game(Play.Returning(() => Menus.SaveProgress("Vanilla_55_00_33", Enumerable.Repeat(95, 10).ToArray())),
             "wait 1", "tap options", "wait 1", "slider volumeSlider 0.3");
         Assert.Equal(0.3f, PlayerPrefs.GetFloat("volume"));
         Assert.Equal("TumblerMove", AUDIO.AudioManager.audio.lastPlayed.name);
-        Assert.False(Menus.Get<Transform>("togglePalette").gameObject.activeInHierarchy);
+        Assert.False(Play.Find<Transform>("togglePalette").gameObject.activeInHierarchy);
         foreach (string t in new[] { "sortPacks:sortFinishedPacksToBottom", "conserveBattery:conserveBattery", "doubleTapDefine:doubleTapToDefine",
             "completedLevelTimes:showCompletedLevelTimes", "notifyDaily:notify" })
         {
             string[] names = t.Split(':');
-            Menus.More("tap " + names[0]);
-            Assert.True(Menus.Get<Toggle>(names[0]).isOn && ObscuredPrefs.GetBool("options_" + names[1]));
+            Play.More("tap " + names[0]);
+            Assert.True(Play.Find<Toggle>(names[0]).isOn && ObscuredPrefs.GetBool("options_" + names[1]));
         }
         Assert.Equal(30, Application.targetFrameRate);
         Assert.Equal("A new Daily Puzzle awaits you!", EtceteraAndroid.scheduledNotifications.Single().title);
-        Menus.More("tap notifyDaily");
+        Play.More("tap notifyDaily");
         Assert.Empty(EtceteraAndroid.scheduledNotifications);
 
-        Menus.More("tap someHaptics");
-        Assert.Equal(new[] { false, true, false }, new[] { "noHaptics", "someHaptics", "lotsOfHaptics" }.Select(n => Menus.Get<Toggle>(n).isOn));
+        Play.More("tap someHaptics");
+        Assert.Equal(new[] { false, true, false }, new[] { "noHaptics", "someHaptics", "lotsOfHaptics" }.Select(n => Play.Find<Toggle>(n).isOn));
         Assert.Equal(1, PlayerPrefs.GetInt("options_hapticsAmount"));
 
-        Assert.Contains("PuzzlePackInfo(Clone)#5/tx_packTitle (100, 0): Vanilla", Menus.More("tap packs", "wait 1", "screen"));
-        Assert.Contains("LevelBox(Clone)#1/pctCompleteNumber (97.08, 0): 1:35", Menus.More("tap home", "wait 1", "tap loadLastPack", "wait 1", "screen"));
+        Assert.Contains("PuzzlePackInfo(Clone)#5/tx_packTitle (100, 0): Vanilla", Play.More("tap packs", "wait 1", "screen"));
+        Assert.Contains("LevelBox(Clone)#1/pctCompleteNumber (97.08, 0): 1:35", Play.More("tap home", "wait 1", "tap loadLastPack", "wait 1", "screen"));
     }
 
     [Fact]
     public void OptionActionsPaletteTutorialClearDataSignInMailAndFollow()
     {
-        string data = Menus.Player(() => ObscuredPrefs.SetBool("noAds", true));
+        string data = Play.Returning(() => ObscuredPrefs.SetBool("noAds", true));
         Assert.Contains("signIn (100, 0): Google Play Sign Out", Play.Game(data, "wait 1", "tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1",
             "back", "wait 1", "tap options", "wait 1", "screen", "tap togglePalette"));
-        Palette second = Menus.Get<ColorPalette>("TypeShiftManager").palettes[1];
+        Palette second = Play.Find<ColorPalette>("TypeShiftManager").palettes[1];
         Assert.Equal(1, ObscuredPrefs.GetInt("colorPalette"));
-        Assert.Equal(second.tile, Menus.Get<OptionsManager>("OptionsManager").normwatch.color);
+        Assert.Equal(second.tile, Play.Find<OptionsManager>("OptionsManager").normwatch.color);
         Assert.Equal(second.tile, EngineHost.AllObjects.Select(o => o.GetComponent<SafeWordsTile>()).First(t => t != null).background.color);
 
-        string actions = Menus.More("tap googlePlay", "wait 1", "screen", "tap supportEmail", "tap followTwitter", "tap clearData", "tap replayTutorial", "wait 1", "screen");
+        string actions = Play.More("tap googlePlay", "wait 1", "screen", "tap supportEmail", "tap followTwitter", "tap clearData", "tap replayTutorial", "wait 1", "screen");
         Assert.Contains("signIn (100, 0): Google Play Sign In", actions);
         Assert.Contains("E-mail to support@puzzlestudio.example", actions);
         Assert.Contains("OpenURL: http://www.twitter.com/ExampleWordGame", actions);

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -46,5 +49,41 @@ public static class Play
         Game(data, "wait 1", "drag column3 0 -1.1", "wait 1", "drag column0 0 1.1", "wait 1", "drag column3 0 1.1", "wait 2",
             "tap unlockPuzzleAnimation", "wait 3");
         return data;
+    }
+
+    /// <summary>The data folder of a player who has played the tutorial, with these saved prefs.</summary>
+    public static string Returning(Action prefs = null)
+    {
+        string data = NewDataFolder();
+        Application.persistentDataPath = data;
+        ObscuredPrefs.SetBool("playedTutorial", true);
+        prefs?.Invoke();
+        PlayerPrefs.Save();
+        return data;
+    }
+
+    /// <summary>Runs more commands on the scene the last run left open; returns what they printed, the game's log lines included.</summary>
+    public static string More(params string[] commands)
+    {
+        TextWriter console = Console.Out, log = Console.Error;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        Console.SetError(output);
+        try
+        {
+            Array.ForEach(commands, c => Host.Run(c, output));
+        }
+        finally
+        {
+            Console.SetOut(console);
+            Console.SetError(log);
+        }
+        return output.ToString();
+    }
+
+    /// <summary>The first component of that type in the scene, on the object of that name if one is given.</summary>
+    public static T Find<T>(string name = null) where T : Component
+    {
+        return EngineHost.AllObjects.Where(o => name == null || o.name == name).Select(o => o.GetComponent<T>()).First(c => c != null);
     }
 }

@@ -13,67 +13,12 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A game session run command by command through the host, so a test can act between commands.</summary>
 static class Session
 {
-    /// <summary>The data folder of a player who has played the tutorial, with these saved prefs.</summary>
-    public static string Returning(Action prefs = null)
-    {
-        string data = Play.NewDataFolder();
-        Application.persistentDataPath = Path.GetFullPath(data);
-        ObscuredPrefs.SetBool("playedTutorial", true);
-        prefs?.Invoke();
-        PlayerPrefs.Save();
-        return data;
-    }
-
-    public static string Start(string data, params string[] commands)
-    {
-        return Capture(w =>
-        {
-            Program.Start(new[] { "game", "--data=" + data });
-            Do(w, commands);
-        });
-    }
-
-    public static string Do(params string[] commands)
-    {
-        return Capture(w => Do(w, commands));
-    }
-
-    static void Do(TextWriter w, string[] commands)
-    {
-        foreach (string c in commands)
-        {
-            Host.Run(c, w);
-        }
-    }
-
-    static string Capture(Action<TextWriter> run)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            run(output);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
-    public static T Find<T>() where T : Component
-    {
-        return EngineHost.AllObjects.Select(o => o.GetComponent<T>()).First(c => c != null);
-    }
-
     /// <summary>Slides the columns, as a player would, to spell each core word of the open puzzle.</summary>
     public static void SolvePuzzle()
     {
-        TypeShiftPuzzleManager pm = Find<TypeShiftPuzzleManager>();
+        TypeShiftPuzzleManager pm = Play.Find<TypeShiftPuzzleManager>();
         foreach (string word in pm.theWords)
         {
             for (int i = 0; i < word.Length; i++)
@@ -82,7 +27,7 @@ static class Session
                 float dy = pm.checkPosition.position.y - tile.transform.position.y;
                 if (Mathf.Abs(dy) > 0.1f)
                 {
-                    Do(string.Format(CultureInfo.InvariantCulture, "drag column{0} 0 {1:0.###}", i, dy), "wait 0.5");
+                    Play.More(string.Format(CultureInfo.InvariantCulture, "drag column{0} 0 {1:0.###}", i, dy), "wait 0.5");
                 }
             }
         }
@@ -103,17 +48,17 @@ public class ServicesTest
         GoogleIAB.testPrices["25hints"] = "$0.99";
         try
         {
-            string menu = Session.Start(Session.Returning(), "wait 1", "tap showHintsMenu", "wait 1", "screen");
+            string menu = Play.Game(Play.Returning(), "wait 1", "tap showHintsMenu", "wait 1", "screen");
             Assert.Contains("hintInfo (100, 0): 10 hints remain", menu);
             Assert.Contains("buy25Hints (100, 0): Buy <#59CDC6>25 Hints</color> for $0.99\n", menu);
             Assert.Contains("buy300Hints (100, 0): Buy <#59CDC6>300 Hints</color> for $\n", menu);
             Assert.Contains("loadingText (100, 0): Loading video...", menu);
-            string refused = Session.Do("tap buy25Hints", "wait 1", "tap adButton", "wait 1", "screen");
+            string refused = Play.More("tap buy25Hints", "wait 1", "tap adButton", "wait 1", "screen");
             Assert.Contains("hintInfo (100, 0): 10 hints remain", refused);
 
             HZIncentivizedAd.TestMakeAvailable();
-            Assert.DoesNotContain("Loading video", Session.Do("screen"));
-            string after = Session.Do("tap adButton", "wait 1", "screen");
+            Assert.DoesNotContain("Loading video", Play.More("screen"));
+            string after = Play.More("tap adButton", "wait 1", "screen");
             Assert.Contains("hintInfo (100, 0): 15 hints remain", after);
             Assert.Contains("Loading video...", after);
         }
@@ -126,21 +71,21 @@ public class ServicesTest
     [Fact]
     public void PauseDuringAPuzzleShowsThePauseScreenAndStopsTheClock()
     {
-        Session.Start(Session.Returning(), "wait 1", "tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1");
-        Assert.Contains("pausedText (0, 0.37): Paused", Session.Do("pause", "wait 60", "resume", "screen"));
-        Assert.Contains("pausedText (0, 15): Paused", Session.Do("tap unpause", "wait 1", "screen"));
+        Play.Game(Play.Returning(), "wait 1", "tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1");
+        Assert.Contains("pausedText (0, 0.37): Paused", Play.More("pause", "wait 60", "resume", "screen"));
+        Assert.Contains("pausedText (0, 15): Paused", Play.More("tap unpause", "wait 1", "screen"));
         Session.SolvePuzzle();
-        string results = Session.Do("wait 3", "screen");
+        string results = Play.More("wait 3", "screen");
         Assert.Matches("levelOverInfo .*Time: 0:[0-5][0-9]", results);
     }
 
     [Fact]
     public void ResumeRefreshesTheOpenMenuAndTheStreak()
     {
-        Session.Start(Session.Returning(), "wait 1", "tap stats", "wait 1");
+        Play.Game(Play.Returning(), "wait 1", "tap stats", "wait 1");
         ObscuredPrefs.SetInt("CurrentDailyStreak", 4);
-        Assert.Contains("dailyStats (100, 0): 4\\n", Session.Do("tap home", "wait 1", "tap stats", "wait 1", "screen"));
-        Assert.Contains("dailyStats (100, 0): 0\\n", Session.Do("pause", "resume", "screen"));
+        Assert.Contains("dailyStats (100, 0): 4\\n", Play.More("tap home", "wait 1", "tap stats", "wait 1", "screen"));
+        Assert.Contains("dailyStats (100, 0): 0\\n", Play.More("pause", "resume", "screen"));
     }
 
     static string Serve(string text)
@@ -167,7 +112,7 @@ public class ServicesTest
     static bool AdAfterPuzzle(float seconds)
     {
         HZInterstitialAd.TestMakeAvailable();
-        Session.Find<AdManager>().ShowInterstitial(seconds);
+        Play.Find<AdManager>().ShowInterstitial(seconds);
         return !HZInterstitialAd.IsAvailable();
     }
 
@@ -175,37 +120,37 @@ public class ServicesTest
     public void StartUpDownloadsSettingsThatPaceAdsSignsInLoadsTheStore()
     {
         WWW.hostMap["settings.example"] = Serve("minPuzzles=1");
-        string data = Session.Returning(() =>
+        string data = Play.Returning(() =>
         {
             ObscuredPrefs.SetString("serverSettings", "minPuzzles=9");
             ObscuredPrefs.SetInt("puzzlesSinceLastAd", 0);
             ObscuredPrefs.SetFloat("timePlayedSinceLastAd", 0);
         });
-        Session.Start(data, "wait 0.1");
+        Play.Game(data, "wait 0.1");
         for (int i = 0; i < 100 && ObscuredPrefs.GetString("serverSettings") == "minPuzzles=9"; i++)
         {
             Thread.Sleep(20);
-            Session.Do("wait 0.1");
+            Play.More("wait 0.1");
         }
         Assert.Equal("minPuzzles=1", ObscuredPrefs.GetString("serverSettings"));
         Assert.False(AdAfterPuzzle(200));
         Assert.True(AdAfterPuzzle(1));
-        Assert.Contains("Google Play Sign Out", Session.Do("tap options", "wait 1", "screen"));
-        Assert.True(Session.Find<StoreKitManager>().storeLoaded());
+        Assert.Contains("Google Play Sign Out", Play.More("tap options", "wait 1", "screen"));
+        Assert.True(Play.Find<StoreKitManager>().storeLoaded());
     }
 
     [Fact]
     public void UnreachableDownloadKeepsTheSavedSettings()
     {
-        Session.Start(Session.Returning(() => ObscuredPrefs.SetString("serverSettings", "minPuzzles=2")), "wait 1");
+        Play.Game(Play.Returning(() => ObscuredPrefs.SetString("serverSettings", "minPuzzles=2")), "wait 1");
         Assert.Equal("minPuzzles=2", ObscuredPrefs.GetString("serverSettings"));
-        Assert.Equal(2, Session.Find<ServerSettingsManager>().getInt("minPuzzles", 4));
+        Assert.Equal(2, Play.Find<ServerSettingsManager>().getInt("minPuzzles", 4));
     }
 
     [Fact]
     public void AdWaitsForTheMinimumPuzzleCountThenShows()
     {
-        Session.Start(Session.Returning(() =>
+        Play.Game(Play.Returning(() =>
         {
             ObscuredPrefs.SetInt("puzzlesSinceLastAd", 2);
             ObscuredPrefs.SetFloat("timePlayedSinceLastAd", 100);
@@ -220,7 +165,7 @@ public class ServicesTest
     [Fact]
     public void FromZeroTimeMinWaitIsNotEnoughUntilTimeHasBuilt()
     {
-        Session.Start(Session.Returning(() =>
+        Play.Game(Play.Returning(() =>
         {
             ObscuredPrefs.SetInt("puzzlesSinceLastAd", 4);
             ObscuredPrefs.SetFloat("timePlayedSinceLastAd", 0);
@@ -232,7 +177,7 @@ public class ServicesTest
     [Fact]
     public void NoAdsWithAdsRemovedButTimeStillCounts()
     {
-        Session.Start(Session.Returning(() => ObscuredPrefs.SetBool("noAds", true)), "wait 1");
+        Play.Game(Play.Returning(() => ObscuredPrefs.SetBool("noAds", true)), "wait 1");
         Assert.False(AdAfterPuzzle(500));
         Assert.Equal(560f, ObscuredPrefs.GetFloat("timePlayedSinceLastAd", -1));
     }
@@ -240,14 +185,14 @@ public class ServicesTest
     [Fact]
     public void ReviewIsAskedWhenTheFifthPuzzleIsSolved()
     {
-        Session.Start(Session.Returning(), "wait 1", "tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1");
-        string asked = string.Empty;
-        for (int n = 1; n <= 5; n++)
+        Play.Game(Play.Returning(), "wait 1", "tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1");
+        bool[] asked = new bool[5];
+        for (int n = 0; n < 5; n++)
         {
             Session.SolvePuzzle();
-            asked += n + ":" + Session.Do("wait 3", "tap unlockPuzzleAnimation", "wait 3");
+            asked[n] = Play.More("wait 3", "tap unlockPuzzleAnimation", "wait 3").Contains("Review prompt");
         }
         Assert.Equal(5, ObscuredPrefs.GetInt("TotalPuzzlesSolved", 0));
-        Assert.Matches(@"^1:2:3:4:5:Review prompt[^\n]*Enjoying Typeshift\?[^\n]*\n$", asked);
+        Assert.Equal(new[] { false, false, false, false, true }, asked);
     }
 }

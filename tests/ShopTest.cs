@@ -14,7 +14,7 @@ public class ShopTest
         GoogleIAB.testPrices["mango"] = "$2.99";
         try
         {
-            string all = Play.Game(Menus.Player(), "wait 1", "tap packs", "wait 1", "screen");
+            string all = Play.Game(Play.Returning(), "wait 1", "tap packs", "wait 1", "screen");
             foreach (string line in new[] { "1/tx_packTitle (100, 0): Vanilla - <#FFFFFF7F>Learn the ropes", "2/tx_packTitle (100, 0): <#F8E34F>§</color> Cinnamon",
                 "3/tx_puzzleAmt (100, 0): 5 puzzles", "4/tx_packCost (100, 0): $\n", "5/tx_packCost (100, 0): $2.99" })
             {
@@ -23,17 +23,17 @@ public class ShopTest
             Assert.Contains("BundleInfo(Clone)/bundleName (100, 0): Starter Bundle: Lemon, Lime\nPackListManager/content/BundleInfo(Clone)/puzzleAmt (100, 0): 8 puzzles", all);
             Assert.DoesNotContain(Row + "1/tx_packCost", all);
 
-            string clue = Menus.More("tap changeSort", "wait 1", "screen");
-            string standard = Menus.More("tap changeSort", "wait 1", "screen");
+            string clue = Play.More("tap changeSort", "wait 1", "screen");
+            string standard = Play.More("tap changeSort", "wait 1", "screen");
             Assert.Contains("sortTitle (100, 0): Clue Packs", clue);
             Assert.Matches("Cinnamon(.|\n)*Mango", clue);
             Assert.DoesNotMatch("Vanilla|Lemon|Starter", clue);
             Assert.Contains("sortTitle (100, 0): Standard Packs", standard);
             Assert.Matches("Vanilla(.|\n)*Lemon(.|\n)*Starter(.|\n)*Lime", standard);
             Assert.DoesNotMatch("Cinnamon|Mango", standard);
-            Assert.Equal(5, Regex.Matches(Menus.More("tap changeSort", "wait 1", "screen"), "tx_packTitle").Count);
+            Assert.Equal(5, Regex.Matches(Play.More("tap changeSort", "wait 1", "screen"), "tx_packTitle").Count);
 
-            string log = Menus.More("tap PuzzlePackInfo(Clone) 3", "tap BundleInfo(Clone)", "wait 1", "screen",
+            string log = Play.More("tap PuzzlePackInfo(Clone) 3", "tap BundleInfo(Clone)", "wait 1", "screen",
                 "tap showHintsMenu", "wait 1", "tap buy25Hints", "tap options", "wait 1", "tap restorePurchases", "wait 1");
             Assert.Equal(3, Regex.Matches(log, "Purchase failed").Count);
             Assert.Contains("Query success", log);
@@ -41,7 +41,7 @@ public class ShopTest
             Assert.False(ObscuredPrefs.GetBool("noAds") || ObscuredPrefs.HasKey("ownPack_lemon") || ObscuredPrefs.HasKey("ownPack_starter"));
             Assert.Equal(10, ObscuredPrefs.GetInt("hints", 10));
 
-            Assert.Contains("LevelGroup/tx_packName (100, 0): Cinnamon", Menus.More("tap packs", "wait 1", "tap PuzzlePackInfo(Clone) 2", "wait 1", "screen"));
+            Assert.Contains("LevelGroup/tx_packName (100, 0): Cinnamon", Play.More("tap packs", "wait 1", "tap PuzzlePackInfo(Clone) 2", "wait 1", "screen"));
         }
         finally
         {
@@ -52,16 +52,16 @@ public class ShopTest
     [Fact]
     public void MarkedPurchasesUnlockThePackOrBothBundlePacksAndRemoveAds()
     {
-        Play.Game(Menus.Player(), "wait 1", "tap packs", "wait 1");
+        Play.Game(Play.Returning(), "wait 1", "tap packs", "wait 1");
         try
         {
             GoogleIAB.testPurchased.Add("mango");
-            string mango = Menus.More("tap PuzzlePackInfo(Clone) 5", "wait 1", "screen");
+            string mango = Play.More("tap PuzzlePackInfo(Clone) 5", "wait 1", "screen");
             Assert.DoesNotContain(Row + "5/tx_packCost", mango);
             Assert.True(ObscuredPrefs.GetBool("noAds"));
 
             GoogleIAB.testPurchased.Add("bundle_starter");
-            string bundle = Menus.More("tap BundleInfo(Clone)", "wait 1", "screen");
+            string bundle = Play.More("tap BundleInfo(Clone)", "wait 1", "screen");
             Assert.DoesNotContain("BundleInfo", bundle);
             Assert.DoesNotContain("tx_puzzleAmt", bundle);
             Assert.True(ObscuredPrefs.GetBool("ownPack_Lemon") && ObscuredPrefs.GetBool("ownPack_Lime"));
@@ -75,11 +75,11 @@ public class ShopTest
     [Fact]
     public void OneTierBelowThePackPriceShowsAThirdOff()
     {
-        Play.Game(Menus.Player(), "wait 1", "tap packs", "wait 1");
+        Play.Game(Play.Returning(), "wait 1", "tap packs", "wait 1");
         try
         {
             PaymentManager.I.AddProduct("Mango", PriceTier.Tier2);
-            string sale = Menus.More("tap changeSort", "tap changeSort", "tap changeSort", "wait 1", "screen");
+            string sale = Play.More("tap changeSort", "tap changeSort", "tap changeSort", "wait 1", "screen");
             Assert.Contains(Row + "5/tx_saleInfo (100, 0): 33% off SALE!", sale);
             Assert.Contains(Row + "5/tx_saleBox (100, 0): I", sale);
             Assert.DoesNotContain(Row + "3/tx_saleInfo", sale);
@@ -93,7 +93,7 @@ public class ShopTest
     [Fact]
     public void EitherOwnershipNameCountsAndAPartlyOwnedBundleSplits()
     {
-        string shop = Play.Game(Menus.Player(() =>
+        string shop = Play.Game(Play.Returning(() =>
         {
             ObscuredPrefs.SetBool("ownPack_Lemon", true);
             ObscuredPrefs.SetBool("ownPack_mango", true);
