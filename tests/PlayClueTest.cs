@@ -63,6 +63,12 @@ public class PlayClueTest
         Assert.Matches(@"<s>4\. Fuzzy stone fruit</s></color>: <#\w+>PEACH", second);
         Assert.Contains("levelOverInfo (0, 0.37): Puzzle complete!", second);
         Assert.Contains("tx_score (-1.09, 0): 4/4", second);
+
+        // Next goes on to the pack's next puzzle, with an interstitial between pack puzzles.
+        Heyzap.HZInterstitialAd.TestMakeAvailable();
+        KHD.FlurryAnalytics.LoggedEvents.Clear();
+        Assert.Contains("Animals", Play.More("tap unlockPuzzleAnimation", "wait 3", "screen"));
+        Assert.Contains("Show Interstitial", KHD.FlurryAnalytics.LoggedEvents);
     }
 
     [Fact]
