@@ -104,7 +104,6 @@ public static class GameScene
     {
         GameObject puzzleCamera = Camera("PuzzleCamera", true);
         GameObject uiCamera = Camera("UICamera", false);
-        managers[typeof(tk2dCamera)] = null;
         foreach (Type[] types in roots)
         {
             GameObject go = new GameObject(types[0].Name);
@@ -138,7 +137,7 @@ public static class GameScene
 
         for (int i = 0; i < buttons.GetLength(0); i++)
         {
-            Component target = managers.First(m => m.Value != null && m.Key.Name == buttons[i, 1]).Value;
+            Component target = managers.First(m => m.Key.Name == buttons[i, 1]).Value;
             FieldInfo field = buttons[i, 2].Length > 0 ? target.GetType().GetField(buttons[i, 2]) : null;
             GameObject button = Button(buttons[i, 0], target.transform, target.gameObject);
             if (field != null)
@@ -149,7 +148,7 @@ public static class GameScene
         // The puzzle's back button walks back through the menus: MenuManager receives its "back".
         Get<TypeShiftPuzzleManager>().backButton.GetComponent<TWButton>().target = Get<MenuManager>().gameObject;
         BuildLeaderboard(Get<GameLeaderboardObject>(), Get<GamecenterHandler>());
-        foreach (Component c in managers.Values.Where(c => c != null).ToList())
+        foreach (Component c in managers.Values.ToList())
         {
             Wire(c);
         }
@@ -261,7 +260,7 @@ public static class GameScene
                 continue;
             }
             Type t = f.FieldType;
-            if (managers.TryGetValue(t, out Component manager) && manager != null)
+            if (managers.TryGetValue(t, out Component manager))
             {
                 f.SetValue(c, manager);
             }
@@ -289,7 +288,7 @@ public static class GameScene
             {
                 f.SetValue(c, new AnimationCurve());
             }
-            else if (typeof(Component).IsAssignableFrom(t) && !managers.ContainsKey(t))
+            else if (typeof(Component).IsAssignableFrom(t))
             {
                 Component made = Child(c.transform, f.Name).AddComponent(t);
                 f.SetValue(c, made);

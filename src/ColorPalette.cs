@@ -17,21 +17,14 @@ public class ColorPalette : MonoBehaviour
 
     /// <summary>
     /// Paints the cameras' background with the palette's dark colour and has the puzzle manager
-    /// recolour its tiles. A saved index outside the list (fewer palettes now) falls back to 0.
+    /// recolour its tiles.
     /// </summary>
     public void setPaletteColors()
     {
-        if (curPalette < 0 || curPalette >= palettes.Length)
-        {
-            curPalette = 0;
-        }
         foreach (Camera c in cameras)
         {
             c.backgroundColor = palettes[curPalette].bgDark;
         }
-        if (puzzleManager != null)
-        {
-            puzzleManager.gameObject.SendMessage("updateColors");
-        }
+        puzzleManager.gameObject.SendMessage("updateColors");
     }
 }

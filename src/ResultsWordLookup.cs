@@ -2,8 +2,8 @@ using UnityEngine;
 using TMPro;
 
 /// <summary>
-/// Sits on the results text ("Tap any word here to look it up!"): a tap on one of the puzzle's
-/// words (a core word or a found word) opens its definition.
+/// Sits on the results text ("Tap any word here to look it up!"): a tap on a word opens its
+/// definition.
 /// </summary>
 public class ResultsWordLookup : MonoBehaviour
 {
@@ -13,19 +13,10 @@ public class ResultsWordLookup : MonoBehaviour
 
     void OnMouseUpAsButton()
     {
-        if (manager.webViewShowing)
-        {
-            return;
-        }
         int i = TMP_TextUtilities.FindIntersectingWord(text, Input.mousePosition, cam);
-        if (i < 0)
+        if (i >= 0)
         {
-            return;
-        }
-        string word = text.textInfo.wordInfo[i].GetWord();
-        if (manager.foundWords.Contains(word) || System.Array.IndexOf(manager.theWords, word) >= 0)
-        {
-            manager.showOtherWordDefinition(word);
+            manager.showOtherWordDefinition(text.textInfo.wordInfo[i].GetWord());
         }
     }
 }
