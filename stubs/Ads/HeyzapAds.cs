@@ -8,14 +8,10 @@ namespace Heyzap
 {
     public static class HeyzapAds
     {
-        public static string PublisherId;
-        public static int Options;
         static readonly List<Action> playing = new List<Action>();
 
         public static void Start(string publisher_id, int options)
         {
-            PublisherId = publisher_id;
-            Options = options;
             Debug.Log("Heyzap: started (options " + options + "), no ad network");
         }
 

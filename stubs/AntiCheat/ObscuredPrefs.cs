@@ -64,11 +64,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             PlayerPrefs.DeleteKey(key);
         }
 
-        public static void DeleteAll()
-        {
-            PlayerPrefs.DeleteAll();
-        }
-
         public static void Save()
         {
             PlayerPrefs.Save();

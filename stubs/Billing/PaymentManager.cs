@@ -1,7 +1,6 @@
 // Stand-in for IOS Native's StoreKit payment manager. It holds the products the scene's store
-// settings list (the host calls AddProduct), loads them on a later frame, and never takes payment:
-// Buy fails unless a test marked the product id in testPurchased; RestorePurchases restores
-// only marked products. Answers come on a later frame through the static events, whose
+// settings list (the host calls AddProduct), loads them on a later frame, and never takes payment.
+// Answers come on a later frame through the static events, whose
 // handlers EngineHost.onReset drops together with the loaded state (the products stay).
 using System;
 using System.Collections.Generic;
@@ -14,9 +13,6 @@ namespace SA.IOSNative.StoreKit
 {
     public class PaymentManager
     {
-        // Test hook: product ids the player owns.
-        public static readonly HashSet<string> testPurchased = new HashSet<string>();
-
         public static event Action<Result> OnStoreKitInitComplete;
         public static event Action<string> OnProductPurchasedExternally;
         public static event Action<string> OnTransactionStarted;
@@ -76,30 +72,6 @@ namespace SA.IOSNative.StoreKit
                 IsStoreLoaded = true;
                 Products.ForEach(p => p.IsAvailable = true);
                 OnStoreKitInitComplete?.Invoke(new Result());
-            });
-        }
-
-        public void Buy(string productId)
-        {
-            Later.Run(() =>
-            {
-                OnTransactionStarted?.Invoke(productId);
-                PurchaseResult result = testPurchased.Contains(productId)
-                    ? new PurchaseResult(productId, PurchaseState.Purchased)
-                    : new PurchaseResult(productId, PurchaseState.Failed, new Error(0, "Payment refused: no payment taken"));
-                OnTransactionComplete?.Invoke(result);
-            });
-        }
-
-        public void RestorePurchases()
-        {
-            Later.Run(() =>
-            {
-                foreach (Product p in Products.FindAll(p => testPurchased.Contains(p.Id)))
-                {
-                    OnTransactionComplete?.Invoke(new PurchaseResult(p.Id, PurchaseState.Restored));
-                }
-                OnRestoreComplete?.Invoke(new RestoreResult());
             });
         }
     }

@@ -21,11 +21,6 @@ namespace SA.IOSNative.StoreKit
             return tier.value;
         }
 
-        public static explicit operator PriceTier(int value)
-        {
-            return new PriceTier(value);
-        }
-
         public override string ToString()
         {
             return "Tier" + (value + 1);

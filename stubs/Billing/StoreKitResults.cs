@@ -13,12 +13,6 @@ namespace SA.IOSNative.StoreKit
 
     public class PurchaseResult : Result
     {
-        public PurchaseResult(string productIdentifier, PurchaseState state, Error error = null) : base(error)
-        {
-            ProductIdentifier = productIdentifier;
-            State = state;
-        }
-
         public string ProductIdentifier { get; private set; }
         public PurchaseState State { get; private set; }
     }

@@ -10,10 +10,7 @@ namespace Prime31
         public class Notification
         {
             public int id;
-            public long delay;
             public string title;
-            public string text;
-            public string ticker;
         }
 
         public static readonly List<Notification> scheduledNotifications = new List<Notification>();
@@ -23,15 +20,10 @@ namespace Prime31
         public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData, string smallIcon, string largeIcon, int requestCode)
         {
             int id = requestCode >= 0 ? requestCode : nextId++;
-            cancelNotification(id);
-            scheduledNotifications.Add(new Notification { id = id, delay = secondsFromNow, title = title, text = subtitle, ticker = tickerText });
+            scheduledNotifications.RemoveAll(n => n.id == id);
+            scheduledNotifications.Add(new Notification { id = id, title = title });
             Console.WriteLine("Notification #" + id + " in " + secondsFromNow + " s: " + title);
             return id;
-        }
-
-        public static void cancelNotification(int id)
-        {
-            scheduledNotifications.RemoveAll(n => n.id == id);
         }
 
         public static void cancelAllNotifications()

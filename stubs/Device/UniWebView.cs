@@ -1,12 +1,11 @@
 // Stand-in for the UniWebView 2 component: no browser; loading and showing a page is printed,
-// and the page and visibility are kept in public fields.
+// and the page is kept in a public field.
 using System;
 using UnityEngine;
 
 public class UniWebView : MonoBehaviour
 {
     public string url;
-    public bool isShowing;
     public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets();
 
     public void Load()
@@ -22,13 +21,11 @@ public class UniWebView : MonoBehaviour
 
     public void Show(bool fade = false, UniWebViewTransitionEdge direction = UniWebViewTransitionEdge.None, float duration = 0.4f)
     {
-        isShowing = true;
         Console.WriteLine("WebView shown (bottom inset " + insets.bottom + "): " + url);
     }
 
     public void Hide()
     {
-        isShowing = false;
         Console.WriteLine("WebView hidden");
     }
 }

@@ -36,11 +36,6 @@ public static class ES2
         }
     }
 
-    public static void AddType(ES2Type es2Type)
-    {
-        Types[es2Type.type] = es2Type;
-    }
-
     public static ES2Type GetES2Type(Type type)
     {
         ES2Type es2Type;
@@ -54,11 +49,6 @@ public static class ES2
     public static bool Exists(string identifier)
     {
         return File.Exists(PathOf(identifier, false));
-    }
-
-    public static void Delete(string identifier)
-    {
-        File.Delete(PathOf(identifier, true));
     }
 
     public static void Save<T>(T param, string identifier)

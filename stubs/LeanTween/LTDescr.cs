@@ -1,5 +1,5 @@
 // Stand-in for LeanTween's LTDescr: one tween of one transform value (position, local position,
-// scale or rotation, some axes of it), with its ease, delay, loop and completion.
+// scale or rotation, some axes of it), with its ease, delay and completion.
 using System;
 using UnityEngine;
 
@@ -13,8 +13,7 @@ public class LTDescr
     private Vector3 from, to;
     private readonly float time;
     private float delay, elapsed;
-    private bool started, pingPong;
-    private int loops = 1;
+    private bool started;
     private LeanTweenType ease = LeanTweenType.linear;
     private Action onComplete;
 
@@ -54,21 +53,6 @@ public class LTDescr
         return this;
     }
 
-    /// <summary>Goes to the target and back again, until cancelled.</summary>
-    public LTDescr setLoopPingPong()
-    {
-        pingPong = true;
-        loops = -1;
-        return this;
-    }
-
-    /// <summary>Plays the tween this many times (each from the start value); below 1: forever.</summary>
-    public LTDescr setLoopCount(int count)
-    {
-        loops = count < 1 ? -1 : count;
-        return this;
-    }
-
     /// <summary>Advances by dt seconds; returns true when the tween has ended.</summary>
     internal bool Step(float dt)
     {
@@ -87,30 +71,7 @@ public class LTDescr
         float t = time <= 0f ? 1f : Mathf.Min(elapsed / time, 1f);
         float e = ease == LeanTweenType.punch ? (t >= 1f ? 0f : Mathf.Sin(t * Mathf.PI)) : t;
         Apply(from + (to - from) * e);
-        if (t < 1f)
-        {
-            return false;
-        }
-        if (loops > 0)
-        {
-            loops--;
-        }
-        if (loops == 0)
-        {
-            return true;
-        }
-        elapsed = 0f;
-        if (pingPong)
-        {
-            Vector3 swap = from;
-            from = to;
-            to = swap;
-        }
-        else
-        {
-            Apply(from);
-        }
-        return false;
+        return t >= 1f;
     }
 
     internal void Complete()

@@ -13,11 +13,6 @@ public static class LeanTween
     private static readonly List<LTDescr> tweens = new List<LTDescr>();
     private static bool hooked;
 
-    public static LTDescr move(GameObject gameObject, Vector3 to, float time)
-    {
-        return Add(gameObject, t => t.position, (t, v) => t.position = v, to, time, true, true, true);
-    }
-
     public static LTDescr moveX(GameObject gameObject, float to, float time)
     {
         return Add(gameObject, t => t.position, (t, v) => t.position = v, new Vector3(to, 0f, 0f), time, true, false, false);
@@ -26,11 +21,6 @@ public static class LeanTween
     public static LTDescr moveY(GameObject gameObject, float to, float time)
     {
         return Add(gameObject, t => t.position, (t, v) => t.position = v, new Vector3(0f, to, 0f), time, false, true, false);
-    }
-
-    public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time)
-    {
-        return Add(gameObject, t => t.localPosition, (t, v) => t.localPosition = v, to, time, true, true, true);
     }
 
     public static LTDescr moveLocalX(GameObject gameObject, float to, float time)
@@ -69,11 +59,6 @@ public static class LeanTween
             }
         }
         tweens.RemoveAll(d => d.dead);
-    }
-
-    public static bool isTweening(GameObject gameObject)
-    {
-        return tweens.Exists(d => !d.dead && d.gameObject == gameObject);
     }
 
     private static LTDescr Add(GameObject go, Func<Transform, Vector3> get, Action<Transform, Vector3> set,

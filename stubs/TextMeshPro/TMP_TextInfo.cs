@@ -9,7 +9,6 @@ namespace TMPro
     {
         internal readonly string source;
         public int lineCount;
-        public int wordCount;
         public TMP_WordInfo[] wordInfo;
 
         public TMP_TextInfo(string text)
@@ -60,7 +59,6 @@ namespace TMPro
             }
             lineCount = s.Length == 0 ? 0 : line + 1;
             wordInfo = words.ToArray();
-            wordCount = wordInfo.Length;
         }
     }
 

@@ -58,13 +58,6 @@ namespace TMPro
             return null;
         }
 
-        /// <summary>Point at the start (left end) of a line, on its centre y.</summary>
-        public static Vector3 GetLinePosition(TMP_Text text, int line)
-        {
-            Vector3 p = text.transform.position;
-            return new Vector3(p.x, p.y - line * LineHeight, p.z);
-        }
-
         private static Vector3 WordCentre(TMP_Text text, TMP_WordInfo w)
         {
             Vector3 p = text.transform.position;

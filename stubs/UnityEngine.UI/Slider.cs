@@ -30,11 +30,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetValueWithoutNotify(float input)
-        {
-            current = Limit(input);
-        }
-
         float Limit(float v)
         {
             v = Mathf.Clamp(v, minValue, maxValue);

@@ -18,11 +18,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class SpaceAttribute : Attribute
     {
-        public readonly float height;
-
         public SpaceAttribute(float height = 8f)
         {
-            this.height = height;
         }
     }
 

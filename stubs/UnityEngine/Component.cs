@@ -49,16 +49,6 @@ namespace UnityEngine
             return m_gameObject.GetComponents<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return m_gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
         /// <summary>Forgets engine state (life-cycle flags) in a fresh copy made by Instantiate.</summary>
         internal virtual void ClearState()
         {

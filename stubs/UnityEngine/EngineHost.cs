@@ -36,12 +36,6 @@ namespace UnityEngine
         /// rebuilds the scene (Reset, build, StartScene).</summary>
         public static Action<string> loadScene;
 
-        /// <summary>True between StartScene and the next Reset.</summary>
-        public static bool IsPlaying
-        {
-            get { return playing; }
-        }
-
         /// <summary>Every live scene object (prefabs and destroyed objects excluded), a snapshot.</summary>
         public static IEnumerable<GameObject> AllObjects
         {

@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -120,45 +116,11 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        /// <summary>Components of type T on this object and its descendants, depth first; objects
-        /// inactive in the hierarchy are skipped unless includeInactive.</summary>
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            Collect(this, includeInactive, found);
-            return found.ToArray();
-        }
-
-        private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
-        {
-            if (!includeInactive && !go.activeInHierarchy)
-            {
-                return;
-            }
-            found.AddRange(go.GetComponents<T>());
-            foreach (Transform child in go.transform.children)
-            {
-                Collect(child.gameObject, includeInactive, found);
-            }
-        }
-
         /// <summary>Calls the method of that name (any access, no arguments) on every behaviour of
         /// this object, active or not; no receiver is logged as an error.</summary>
         public void SendMessage(string methodName)
         {
             EngineHost.Message(this, methodName, null, true);
-        }
-
-        /// <summary>As SendMessage(name), passing value to a one-parameter method.</summary>
-        public void SendMessage(string methodName, object value)
-        {
-            EngineHost.Message(this, methodName, new object[] { value }, true);
         }
     }
 }

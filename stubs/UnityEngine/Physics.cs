@@ -22,8 +22,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
 
-        public Vector3 point { get; internal set; }
-
         public float distance { get; internal set; }
 
         public Transform transform
@@ -57,8 +55,7 @@ namespace UnityEngine
                     float t;
                     if (box.enabled && Enter(o, d, box, maxDistance, out t))
                     {
-                        Vector3 p = new Vector3(o[0] + d[0] * t, o[1] + d[1] * t, o[2] + d[2] * t);
-                        hits.Add(new RaycastHit { collider = box, point = p, distance = t });
+                        hits.Add(new RaycastHit { collider = box, distance = t });
                     }
                 }
             }

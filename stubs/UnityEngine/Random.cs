@@ -6,11 +6,6 @@ namespace UnityEngine
         const int Steps = 1 << 24;
         static System.Random rng = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
-
         // A float in [0, 1], both ends included.
         public static float value
         {

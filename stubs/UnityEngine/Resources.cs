@@ -18,16 +18,6 @@ namespace UnityEngine
             prefabs[name] = prefab;
         }
 
-        public static void ClearPrefabs()
-        {
-            prefabs.Clear();
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
-        }
-
         public static Object Load(string path)
         {
             GameObject prefab;

@@ -2,8 +2,6 @@
 // graphics device; maxTextureSize is the largest Texture2D side this stand-in accepts.
 using System;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -12,13 +10,6 @@ namespace UnityEngine
         public static string deviceModel
         {
             get { return Environment.MachineName + " (" + RuntimeInformation.OSArchitecture + ")"; }
-        }
-
-        public static string deviceName { get { return Environment.MachineName; } }
-
-        public static string deviceUniqueIdentifier
-        {
-            get { return Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant(); }
         }
 
         public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }

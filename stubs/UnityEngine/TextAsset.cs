@@ -8,14 +8,6 @@ namespace UnityEngine
     {
         readonly byte[] data;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? ""), "")
-        {
-        }
-
         public TextAsset(byte[] bytes, string name)
         {
             data = bytes;

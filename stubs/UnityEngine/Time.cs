@@ -17,12 +17,6 @@ namespace UnityEngine
             get { return FrameLength; }
         }
 
-        /// <summary>Simulated too: the same clock as time.</summary>
-        public static float realtimeSinceStartup
-        {
-            get { return time; }
-        }
-
         public static int frameCount
         {
             get { return frames; }

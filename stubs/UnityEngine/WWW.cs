@@ -33,11 +33,8 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             task = Fetch(url);
         }
-
-        public string url { get; private set; }
 
         public bool isDone { get { return task.IsCompleted; } }
 
