@@ -114,7 +114,8 @@ public static class GameScene
         }
         Get<TypeShiftPuzzleManager>().puzzleCamera = puzzleCamera.GetComponent<tk2dCamera>();
         Get<TypeShiftPuzzleManager>().uiCamera = uiCamera.GetComponent<tk2dCamera>();
-        puzzleCamera.AddComponent<TweetAScreenshot>();
+        Get<TypeShiftPuzzleManager>().screenshotSharer = puzzleCamera.AddComponent<TweetAScreenshot>();
+        Wire(Get<TypeShiftPuzzleManager>().screenshotSharer);
 
         BuildBoard(Get<TypeShiftPuzzleManager>(), puzzleCamera);
         BuildOptions(Get<OptionsManager>());

@@ -17,13 +17,14 @@ public class WordsTest
             // PRANT -> GRANT, then a double tap on a column of the found word opens its definition bar.
             "drag column0 0 -1.1", "wait 1", "tap column2", "tap column2", "wait 1", "screen",
             "tap showWordDefinition", "wait 1", "tap favoriteWord", "screen", "tap favoriteWord", "screen", "tap favoriteWord",
-            "tap shareWord", "tap hideWordDefinition", "wait 1",
+            "tap shareWord", "tap hideWordDefinition", "wait 1", "tap shareForHelp", "wait 1",
             // PLANT finishes the puzzle; a word of the results text is looked up.
             "drag column0 0 1.1", "drag column1 0 -1.1", "wait 3", "tapword levelOverInfo PLANT", "wait 1");
         string[] bar = Regex.Matches(play, @"definitionUI/favHeartIcon \(0, 0\): (\w)").Select(m => m.Groups[1].Value).ToArray();
         Assert.Equal(new[] { "x", "w", "x" }, bar);
         Assert.Contains(Grant, play);
         Assert.Contains("Share (TypeShift): I just learned the word GRANT", play);
+        Assert.Contains("Share (TypeShift): I'm stuck on this #Typeshift puzzle!", play);
         Assert.Contains("WebView: https://www.merriam-webster.com/dictionary/plant", play);
 
         string list = Play.Game(data, "wait 1", "tap showFavoritedWords", "wait 1", "screen");
