@@ -126,7 +126,9 @@ public class ServicesTest
             ObscuredPrefs.SetInt("puzzlesSinceLastAd", 0);
             ObscuredPrefs.SetFloat("timePlayedSinceLastAd", 0);
         });
+        int sessions = NoodleNewsClient.Sessions;
         Play.Game(data, "wait 0.1");
+        Assert.Equal(sessions + 1, NoodleNewsClient.Sessions);
         for (int i = 0; i < 100 && ObscuredPrefs.GetString("serverSettings") == "minPuzzles=9"; i++)
         {
             Thread.Sleep(20);
