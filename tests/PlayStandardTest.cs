@@ -106,4 +106,15 @@ public class PlayStandardTest
             "): 0/7", "Vanilla - 2 of 5");
         Assert.False(File.Exists(Path.Combine(data, "Vanilla_0")));
     }
+
+    [Fact]
+    public void NextSkipsSolvedLevelsButNotHalfDoneOnes()
+    {
+        // Level 2 solved in 30 s, level 3 40% done: next after level 1 opens level 3.
+        string data = Play.Returning(() => Menus.SaveProgress("Vanilla_55_00_33", 0, 30, -40));
+        string output = Play.Game(data, "wait 1", "tap loadLastPack", "wait 1", "tap LevelBox(Clone) 1", "wait 2",
+            "drag column1 0 -1.1", "wait 1", "drag column0 0 -1.1", "wait 1", "drag column1 0 1.1", "wait 3", "screen",
+            "tap unlockPuzzleAnimation", "wait 3", "screen");
+        InOrder(output, "): 7/7", "Vanilla - 3 of 5");
+    }
 }
