@@ -42,12 +42,18 @@ public static class Play
         return Run(data, new[] { "game", "--data=" + data }, commands);
     }
 
-    /// <summary>A new player's data folder with the tutorial played (as TutorialTest does): the next run opens on the main menu.</summary>
+    /// <summary>A new player's tutorial (as TutorialTest plays it), ending in the starter pack's first puzzle.</summary>
+    public static readonly string[] Tutorial =
+    {
+        "wait 1", "drag column3 0 -1.1", "wait 1", "drag column0 0 1.1", "wait 1", "drag column3 0 1.1", "wait 2",
+        "tap unlockPuzzleAnimation", "wait 3",
+    };
+
+    /// <summary>A new player's data folder with the tutorial played: the next run opens on the main menu.</summary>
     public static string PastTutorial()
     {
         string data = NewDataFolder();
-        Game(data, "wait 1", "drag column3 0 -1.1", "wait 1", "drag column0 0 1.1", "wait 1", "drag column3 0 1.1", "wait 2",
-            "tap unlockPuzzleAnimation", "wait 3");
+        Game(data, Tutorial);
         return data;
     }
 

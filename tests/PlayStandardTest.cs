@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -8,18 +9,9 @@ using Xunit;
 /// </summary>
 public class PlayStandardTest
 {
-    static readonly string[] Tutorial =
-    {
-        "wait 1", "drag column3 0 -1.1", "wait 1", "drag column0 0 1.1", "wait 1", "drag column3 0 1.1", "wait 2",
-        "tap unlockPuzzleAnimation", "wait 3",
-    };
-
     static string[] AfterTutorial(params string[] commands)
     {
-        string[] all = new string[Tutorial.Length + commands.Length];
-        Tutorial.CopyTo(all, 0);
-        commands.CopyTo(all, Tutorial.Length);
-        return all;
+        return Play.Tutorial.Concat(commands).ToArray();
     }
 
     /// <summary>Each part must appear, each after the one before.</summary>
