@@ -1,61 +1,40 @@
-// Stand-in for Heyzap's interstitial ad: never available unless a test makes one available.
+// Stand-in for Heyzap's interstitial ad: never available unless a test makes one available (see AdUnit).
 namespace Heyzap
 {
     public static class HZInterstitialAd
     {
         public delegate void AdDisplayListener(string adState, string adTag);
 
-        public static int FetchCount;
-        static bool available;
-        static AdDisplayListener listener;
+        static readonly AdUnit ad = new AdUnit("hide");
 
         public static void SetDisplayListener(AdDisplayListener displayListener)
         {
-            listener = displayListener;
+            ad.listener = (state, tag) => displayListener(state, tag);
         }
 
         // No network: the request never completes (no callback).
         public static void Fetch()
         {
-            FetchCount++;
         }
 
         public static bool IsAvailable()
         {
-            return available;
+            return ad.IsAvailable();
         }
 
-        // Plays the available ad: "show" on the next frame, "hide" on the one after; else nothing.
         public static void Show()
         {
-            if (!available)
-            {
-                return;
-            }
-            available = false;
-            HeyzapAds.Play(Raise, new[] { "show" }, new[] { "hide" });
+            ad.Show();
         }
 
-        // Test hook: an ad has loaded; the listener hears "available" at once.
         public static void TestMakeAvailable()
         {
-            available = true;
-            Raise("available");
+            ad.MakeAvailable();
         }
 
         public static void TestReset()
         {
-            available = false;
-            listener = null;
-            FetchCount = 0;
-        }
-
-        static void Raise(string state)
-        {
-            if (listener != null)
-            {
-                listener(state, "default");
-            }
+            ad.Reset();
         }
     }
 }
