@@ -44,6 +44,8 @@ public static class GameScene
         new[] { typeof(TutorialBox) },
         new[] { typeof(PurchasingBlock) },
         new[] { typeof(waitingAnimator) },
+        new[] { typeof(MoreGamesButton) },
+        new[] { typeof(NoodleTestSuiteButton) },
     };
 
     /// <summary>Buttons a player taps: name (= the message sent), the receiver, and the field that holds the button, if any.</summary>
@@ -87,6 +89,8 @@ public static class GameScene
         { "nextPage", "GameLeaderboardObject", "nextPageButton" },
         { "toggle", "GameLeaderboardObject", "" },
         { "quit", "GameLeaderboardObject", "" },
+        { "moreGames", "MoreGamesButton", "" },
+        { "tap", "NoodleTestSuiteButton", "" },
     };
 
     /// <summary>The store settings: a StoreKit product and its price tier for each paid pack and bundle.</summary>
@@ -146,6 +150,8 @@ public static class GameScene
                 field.SetValue(target, field.FieldType == typeof(GameObject) ? (object)button : button.GetComponent<TWButton>());
             }
         }
+        // The leaderboard button shows by the sign-in rule of GamecenterHandler.setupGCShowingButtons.
+        Get<GamecenterHandler>().gcButton = Get<MenuManager>().transform.Find("showHighscores").gameObject;
         // The puzzle's back button walks back through the menus: MenuManager receives its "back".
         Get<TypeShiftPuzzleManager>().backButton.GetComponent<TWButton>().target = Get<MenuManager>().gameObject;
         BuildLeaderboard(Get<GameLeaderboardObject>(), Get<GamecenterHandler>());

@@ -38,6 +38,7 @@ public class BackDrag : MonoBehaviour
         // Past x 98.5 the drag counts as going back; duration is scaled by the remaining distance
         // so speed matches a full transition.
         if (transform.position.x > 98.5f) {
+            NoodleBackHandler.instance.PopStack();
             float time = ExtensionMethods.Remap(menus.rightAnchor.position.x + 4f - menus.currentMenu.transform.position.x, 0, menus.rightAnchor.position.x + 4f - 100, 0, menus.transitionTime);
             LeanTween.moveX(menus.currentMenu, menus.rightAnchor.position.x + 4f, time).setEase(LeanTweenType.easeInOutSine).setOnComplete ( () => {
                 

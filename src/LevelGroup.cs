@@ -377,7 +377,7 @@ public class LevelGroup : MonoBehaviour
         int nextLevel = currentLevel + 1;
 
         // Check if there is another unsolved puzzle on the current page
-        int levelBoxIndex = nextLevel - currentPage * managedLevels.Count;
+        int levelBoxIndex = Mathf.Max(0, nextLevel - currentPage * managedLevels.Count);
         while (levelBoxIndex < managedLevels.Count && levelGroupData.levelCompletion[managedLevels[levelBoxIndex].puzzleNumber] > 0)
         {
             levelBoxIndex += 1;

@@ -862,7 +862,9 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                         }
                     }
                 }
-                savePuzzle();
+                if (!playingTutorial) {
+                    savePuzzle();
+                }
             }
         } else {
             onWordNow = false;
@@ -1056,13 +1058,12 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
         NativeShare.Share("I solved the #Typeshift " + MyRandom.getDayOfWeekTitle(0) + " Daily puzzle in " + MyRandom.secsToString(Mathf.FloorToInt(totalTime), false) + "! " + MyRandom.getDayHashtag(MyRandom.getDailySeed()) + " - http://www.wordpuzzle.example", string.Empty, string.Empty, "TypeShift");
     }
     /// <summary>
-    /// Finishing the tutorial pushes two menu back steps, so the back button then walks out through
-    /// the menus.
+    /// Finishing the tutorial pushes one menu back step above the completed screen's, so the back
+    /// button then walks out through the menus.
     /// </summary>
     void releasePuzzleAnimation() {
         if (playingTutorial) {
             playingTutorial = false;
-            NoodleBackHandler.instance.PushToBackStack(menuManager.back);
             NoodleBackHandler.instance.PushToBackStack(menuManager.back);
         }
         StartCoroutine(launchFunctionIn(0.002f, "loadNextPuzzle"));               
@@ -1422,6 +1423,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
         if (resume.buttonEnabled) {
             LeanTween.moveLocalY(pauseScreen, 15, .5f).setEase(falloutCurve);
             resume.buttonEnabled = false;
+            paused = false;
             NoodleBackHandler.instance.PopStack();
         }
     }

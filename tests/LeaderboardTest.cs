@@ -40,5 +40,8 @@ public class LeaderboardTest
         Assert.Contains("stuff/friendsToggle (0, 0): - Friends Only -", friends);
         Assert.Contains("stuff/names (0, 0): <#62C7C2>You</color>\\nAnn\n", friends);
         Assert.DoesNotContain("GameLeaderboardObject", Play.More("tap quit", "wait 1", "screen"));
+        // Signed out with no daily score today, the board's button hides.
+        Play.More("tap options", "wait 1", "tap googlePlay", "wait 1", "tap home", "wait 1");
+        Assert.Throws<System.ArgumentException>(() => Play.More("tap showHighscores"));
     }
 }

@@ -51,7 +51,8 @@ public class MenusTest
         Assert.Contains("StatsManager/dailyStats (100, 0)", Play.More("tap stats", "wait 1", "screen"));
         Assert.Contains("OptionsManager/signIn (100, 0)", Play.More("tap options", "wait 1", "screen"));
         string home = Play.More("tap home", "wait 1", "screen");
-        string dragged = Play.More("tap loadLastPack", "wait 1", "drag BackDrag 3 0", "wait 1", "screen");
+        string dragged = Play.More("tap loadLastPack", "wait 1", "drag BackDrag 3 0", "wait 1", "back", "wait 1", "screen");
+        Assert.Contains("the app would move to the background", dragged);
         string puzzle = Play.More("tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1", "screen");
         string level = Play.More("back", "wait 1", "screen");
         foreach (string s in new[] { home, dragged, Play.More("back", "wait 1", "screen") })

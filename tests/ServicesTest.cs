@@ -73,10 +73,12 @@ public class ServicesTest
     {
         Play.Game(Play.Returning(), "wait 1", "tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1");
         Assert.Contains("pausedText (0, 0.37): Paused", Play.More("pause", "wait 60", "resume", "screen"));
-        Assert.Contains("pausedText (0, 15): Paused", Play.More("tap unpause", "wait 1", "screen"));
+        Assert.Contains("pausedText (0, 15): Paused", Play.More("tap unpause", "wait 30", "screen"));
+        Assert.Contains("pausedText (0, 0.37): Paused", Play.More("pause", "resume", "screen"));
+        Play.More("tap unpause", "wait 1");
         Session.SolvePuzzle();
         string results = Play.More("wait 3", "screen");
-        Assert.Matches("levelOverInfo .*Time: 0:[0-5][0-9]", results);
+        Assert.Matches("levelOverInfo .*Time: 0:[3-5][0-9]", results);
     }
 
     [Fact]
@@ -182,6 +184,14 @@ public class ServicesTest
         Play.Game(Play.Returning(() => ObscuredPrefs.SetBool("noAds", true)), "wait 1");
         Assert.False(AdAfterPuzzle(500));
         Assert.Equal(560f, ObscuredPrefs.GetFloat("timePlayedSinceLastAd", -1));
+    }
+
+    [Fact]
+    public void MoreGamesOpensTheNewsPageAndTheTenthTapOpensTheAdTestSuite()
+    {
+        Assert.Contains("More games:", Play.Game(Play.Returning(), "wait 1", "tap moreGames"));
+        Assert.DoesNotContain("test suite", Play.More(Enumerable.Repeat("tap tap", 9).ToArray()));
+        Assert.Contains("test suite", Play.More("tap tap"));
     }
 
     [Fact]

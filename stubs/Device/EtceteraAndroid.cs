@@ -28,6 +28,7 @@ namespace Prime31
 
         public static void cancelAllNotifications()
         {
+            scheduledNotifications.ForEach(n => Console.WriteLine("Notification #" + n.id + " cancelled: " + n.title));
             scheduledNotifications.Clear();
         }
 
