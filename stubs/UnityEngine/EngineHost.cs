@@ -63,18 +63,13 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys every object without life-cycle calls, drops coroutines, pending destroys
-        /// and a pending scene load, stops play, then raises onReset. keepPersistent keeps the scene
-        /// objects marked by DontDestroyOnLoad (and their coroutines), the clock, the input and the
-        /// one-time run of RuntimeInitializeOnLoadMethod methods, as a scene load in Unity does;
-        /// without it all of those start again. onFrame and onReset subscribers are kept.</summary>
-        public static void Reset(bool keepPersistent = false)
+        /// and a pending scene load, stops play, resets the clock, the input and the one-time run of
+        /// RuntimeInitializeOnLoadMethod methods, then raises onReset. onFrame and onReset
+        /// subscribers are kept.</summary>
+        public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
+            foreach (GameObject go in objects)
             {
-                if (keepPersistent && go.InScene && go.transform.root.gameObject.persistent)
-                {
-                    continue;
-                }
                 go.destroyed = true;
                 foreach (Component c in go.components)
                 {
@@ -85,19 +80,15 @@ namespace UnityEngine
                     }
                 }
             }
-            objects.RemoveAll(go => go.destroyed);
-            routines.RemoveAll(c => !Object.Alive(c.owner));
+            objects.Clear();
+            routines.Clear();
             doomed.Clear();
             sceneToLoad = null;
             playing = false;
-            if (!keepPersistent)
-            {
-                routines.Clear();
-                Time.frames = 0;
-                mousePosition = new Vector3(0f, 0f, 0f);
-                escapeUp = false;
-                initialized = false;
-            }
+            Time.frames = 0;
+            mousePosition = new Vector3(0f, 0f, 0f);
+            escapeUp = false;
+            initialized = false;
             onReset?.Invoke();
         }
 
@@ -312,7 +303,7 @@ namespace UnityEngine
                 }
                 if (!run)
                 {
-                    StopRoutines(b, null);
+                    StopRoutines(b);
                 }
             }
         }
@@ -417,12 +408,12 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>Stops one coroutine of owner, or all of them when which is null.</summary>
-        internal static void StopRoutines(MonoBehaviour owner, Coroutine which)
+        /// <summary>Stops every coroutine of owner.</summary>
+        internal static void StopRoutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in routines)
             {
-                if (c.owner == (object)owner && (which == null || c == which))
+                if (c.owner == (object)owner)
                 {
                     c.done = true;
                 }
@@ -487,7 +478,7 @@ namespace UnityEngine
                 {
                     Call(b, "OnDestroy", null);
                 }
-                StopRoutines(b, null);
+                StopRoutines(b);
             }
             if ((object)go != null)
             {

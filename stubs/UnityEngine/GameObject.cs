@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool prefab;
-        internal bool persistent;
         private bool m_active = true;
         private readonly Transform m_transform;
 
