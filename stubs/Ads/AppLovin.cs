@@ -1,15 +1,12 @@
-// Stand-in for the AppLovin plug-in: records the key, shows no ads, logs tracked events.
+// Stand-in for the AppLovin plug-in: shows no ads, logs tracked events.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 public static class AppLovin
 {
-    public static string SdkKey;
-
     public static void SetSdkKey(string sdkKey)
     {
-        SdkKey = sdkKey;
     }
 
     public static void InitializeSdk()

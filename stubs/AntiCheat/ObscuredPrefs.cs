@@ -6,12 +6,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
     public static class ObscuredPrefs
     {
-        // Kept only so the call has an effect that can be checked; nothing is encrypted.
-        public static string CryptoKey = string.Empty;
-
+        // Nothing is encrypted.
         public static void SetNewCryptoKey(string newKey)
         {
-            CryptoKey = newKey;
         }
 
         public static int GetInt(string key, int defaultValue = 0)

@@ -1,4 +1,4 @@
-// Stand-in for uGUI's Slider: a value kept within minValue..maxValue; a change runs onValueChanged.
+// Stand-in for uGUI's Slider: a value kept within 0..1; a change runs onValueChanged.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -10,9 +10,6 @@ namespace UnityEngine.UI
         }
 
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0f;
-        public float maxValue = 1f;
-        public bool wholeNumbers;
 
         float current;
 
@@ -21,19 +18,13 @@ namespace UnityEngine.UI
             get { return current; }
             set
             {
-                float v = Limit(value);
+                float v = Mathf.Clamp01(value);
                 if (v != current)
                 {
                     current = v;
                     onValueChanged.Invoke(v);
                 }
             }
-        }
-
-        float Limit(float v)
-        {
-            v = Mathf.Clamp(v, minValue, maxValue);
-            return wholeNumbers ? Mathf.Round(v) : v;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static string version { get; set; } = "1.0";
+        public static string version { get; } = "1.0";
 
         public static void OpenURL(string url)
         {

@@ -24,36 +24,18 @@ namespace UnityEngine
         public static string clipboard = "";
 
         public GUIContent content = new GUIContent();
-        public int cursorIndex;
-        public int selectIndex;
-
-        public string text
-        {
-            get { return content.text ?? ""; }
-            set { content.text = value; }
-        }
-
-        public string SelectedText
-        {
-            get
-            {
-                int from = Math.Min(Math.Min(cursorIndex, selectIndex), text.Length);
-                int to = Math.Min(Math.Max(cursorIndex, selectIndex), text.Length);
-                return text.Substring(from, to - from);
-            }
-        }
+        bool selected;
 
         public void SelectAll()
         {
-            cursorIndex = 0;
-            selectIndex = text.Length;
+            selected = true;
         }
 
         public void Copy()
         {
-            if (cursorIndex != selectIndex)
+            if (selected && !string.IsNullOrEmpty(content.text))
             {
-                clipboard = SelectedText;
+                clipboard = content.text;
                 Console.WriteLine("Clipboard: " + clipboard);
             }
         }
