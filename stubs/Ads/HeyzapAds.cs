@@ -20,7 +20,7 @@ namespace Heyzap
             Debug.Log("Heyzap: mediation test suite has no networks to show");
         }
 
-        // Test hook: stop ads being played and forget availability, listeners and fetch counts.
+        // Test hook: stop ads being played and forget availability and listeners.
         public static void TestReset()
         {
             foreach (Action tick in playing)

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-#pragma warning disable CS0414 // events the game listens to that this stand-in never raises
-
 namespace Prime31
 {
     public class GoogleIABManager : MonoBehaviour

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using SA.Common.Models;
 using UnityEngine;
 
-#pragma warning disable CS0414 // events the game listens to that this stand-in never raises
-
 namespace SA.IOSNative.StoreKit
 {
     public class PaymentManager

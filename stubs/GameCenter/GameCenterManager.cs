@@ -8,8 +8,6 @@ using SA.Common.Models;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
-#pragma warning disable CS0414 // events the game listens to that this stand-in never raises
-
 public static class GameCenterManager
 {
     public static event Action<Result> OnAuthFinished;
