@@ -256,13 +256,19 @@ public static class GameScene
         return row;
     }
 
+    /// <summary>Whether the inspector shows f: public or [SerializeField], not [HideInInspector], not the engine's own.</summary>
+    public static bool Inspected(FieldInfo f)
+    {
+        return (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetCustomAttribute<HideInInspector>() == null
+            && f.DeclaringType.Namespace != "UnityEngine";
+    }
+
     /// <summary>The inspector: fills each unset scene field of a behaviour by the rules above.</summary>
     public static void Wire(Component c)
     {
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
         {
-            if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetCustomAttribute<HideInInspector>() != null
-                || f.DeclaringType.Namespace == "UnityEngine" || f.GetValue(c) != null)
+            if (!Inspected(f) || f.GetValue(c) != null)
             {
                 continue;
             }

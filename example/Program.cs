@@ -69,8 +69,11 @@ public static class Program
         foreach (string arg in args.Skip(1))
         {
             int eq = arg.IndexOf('=');
-            FieldInfo f = type.GetField(arg.Substring(0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                ?? throw new ArgumentException("no field " + arg.Substring(0, eq));
+            FieldInfo f = type.GetField(arg.Substring(0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null || !GameScene.Inspected(f))
+            {
+                throw new ArgumentException("no field " + arg.Substring(0, eq));
+            }
             f.SetValue(c, Value(f.FieldType, arg.Substring(eq + 1)));
         }
         GameScene.Wire(c);
