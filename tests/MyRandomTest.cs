@@ -39,17 +39,12 @@ public class MyRandomTest
         TitleOnDay(2, "nd");
         TitleOnDay(3, "rd");
         TitleOnDay(4, "th");
-        TitleOnDay(21, "st");
-        TitleOnDay(22, "nd");
-        TitleOnDay(23, "rd");
-    }
-
-    [Fact]
-    public void TeenDaysTakeTh()
-    {
         TitleOnDay(11, "th");
         TitleOnDay(12, "th");
         TitleOnDay(13, "th");
+        TitleOnDay(21, "st");
+        TitleOnDay(22, "nd");
+        TitleOnDay(23, "rd");
     }
 
     [Fact]

@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: Play.DeleteDataFolders]
 
 /// <summary>
 /// Runs the host in this process, as `dotnet run --project example -- ARGS` would with the
@@ -13,15 +16,31 @@ using Xunit;
 /// </summary>
 public static class Play
 {
+    static readonly List<string> folders = new List<string>();
+
+    /// <summary>A new data folder, deleted when the test ends.</summary>
     public static string NewDataFolder()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
+        folders.Add(dir);
         return dir;
     }
 
-    /// <summary>Starts the scene that args name on the data folder, then runs the commands.</summary>
-    public static string Run(string data, string[] args, params string[] commands)
+    public sealed class DeleteDataFolders : Xunit.Sdk.BeforeAfterTestAttribute
+    {
+        public override void After(MethodInfo methodUnderTest)
+        {
+            foreach (string dir in folders.Where(Directory.Exists))
+            {
+                Directory.Delete(dir, true);
+            }
+            folders.Clear();
+        }
+    }
+
+    /// <summary>Starts the scene that args name, then runs the commands.</summary>
+    public static string Run(string[] args, params string[] commands)
     {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
@@ -39,7 +58,7 @@ public static class Play
 
     public static string Game(string data, params string[] commands)
     {
-        return Run(data, new[] { "game", "--data=" + data }, commands);
+        return Run(new[] { "game", "--data=" + data }, commands);
     }
 
     /// <summary>A new player's tutorial (as TutorialTest plays it), ending in the starter pack's first puzzle.</summary>

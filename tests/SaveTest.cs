@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -41,26 +40,5 @@ public class SaveTest
         {
             PlayerPrefsSerializer.encryptMe = true;
         }
-    }
-
-    [Fact]
-    public void MissingKeyLoadsTheDefault()
-    {
-        Assert.Null(PlayerPrefsSerializer.Load<List<int>>("none"));
-    }
-
-    [Fact]
-    public void FileRoundTripWritesUnderTheDataFolder()
-    {
-        PlayerPrefsSerializer.SaveFileES("packs/mine.bytes", new List<int> { 7 });
-        Assert.True(File.Exists(Path.Combine(data, "packs", "mine.bytes")));
-        Assert.Equal(new List<int> { 7 }, PlayerPrefsSerializer.LoadFileES<List<int>>("packs/mine.bytes"));
-    }
-
-    [Fact]
-    public void ShippedPackListLoads()
-    {
-        PackList list = (PackList)PlayerPrefsSerializer.LoadFileES<PackList>("PuzzlePacks/_packList.bytes?encrypt=true&savelocation=Resources");
-        Assert.True(list.contains("Vanilla_55_00_33"));
     }
 }

@@ -35,23 +35,13 @@ public class ServerSettingsTest
         Assert.Equal(7, s.getInt("missing", 7));
     }
 
+    // A repeated key keeps the last value, text after a second '=' is dropped, a line without '=' is skipped.
     [Fact]
-    public void RepeatedKeyKeepsTheLast()
+    public void KeyValueLines()
     {
-        Assert.Equal("second", Start("k=first\nk=second").getString("k", ""));
-    }
-
-    [Fact]
-    public void TextAfterASecondEqualsIsDropped()
-    {
-        Assert.Equal("a", Start("k=a=b").getString("k", ""));
-    }
-
-    [Fact]
-    public void LineWithoutEqualsIsSkipped()
-    {
-        ServerSettingsManager s = Start("no value here\nk=v");
-        Assert.Equal("v", s.getString("k", ""));
+        ServerSettingsManager s = Start("k=first\nno value here\nk=second\nj=a=b");
+        Assert.Equal("second", s.getString("k", ""));
+        Assert.Equal("a", s.getString("j", ""));
         Assert.Equal("d", s.getString("no value here", "d"));
     }
 }

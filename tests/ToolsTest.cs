@@ -49,7 +49,7 @@ public class ToolsTest
         {
             int split = Array.IndexOf(argsThenCommands, "|");
             string[] args = argsThenCommands.Take(split).Append("--data=" + Data).ToArray();
-            return Play.Run(Data, args, argsThenCommands.Skip(split + 1).ToArray());
+            return Play.Run(args, argsThenCommands.Skip(split + 1).ToArray());
         }
 
         public List<StoredPuzzles.CompressedPuzzle> Saved(string name)
