@@ -215,6 +215,15 @@ public static class GameScene
         Prefabs.Register();
     }
 
+    /// <summary>The standalone clue-pack scene has no main menu: its level menu stands in that place, on screen.</summary>
+    public static void OpenOnLevelMenu()
+    {
+        MenuManager menus = Get<MenuManager>();
+        menus.mainMenu.SetActive(false);
+        menus.mainMenu = menus.levelMenu;
+        menus.levelMenu.transform.position = new Vector3(100, 0, 0);
+    }
+
     static T Get<T>() where T : Component
     {
         return (T)managers[typeof(T)];

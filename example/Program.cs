@@ -77,6 +77,10 @@ public static class Program
             f.SetValue(c, Value(f.FieldType, arg.Substring(eq + 1)));
         }
         GameScene.Wire(c);
+        if (c is StandalonePuzzleManager)
+        {
+            GameScene.OpenOnLevelMenu();
+        }
     }
 
     static object Value(Type t, string s)

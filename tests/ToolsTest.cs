@@ -204,11 +204,16 @@ public class ToolsTest
         using Sandbox s = new Sandbox();
         Directory.CreateDirectory(Path.Combine(s.Root, "working_puzzles"));
         File.WriteAllText(Path.Combine(s.Root, "working_puzzles", "test.txt"),
-            "5x4x4\n\nP**C*\nLEMOH\nGRAPN\nAPPLE\n\nAPPLE Keeps the doctor away\nGRAPE Grows on a vine\nLEMON Sour and yellow\nPEACH Fuzzy stone fruit\nTester~Fruit\n");
-        string screen = s.Run("game", "StandalonePuzzleManager", "|", "wait 1", "screen", "tap LevelBox(Clone) 1", "wait 2", "screen");
-        Assert.Contains("tx_packName (0, 30): sample", screen);
-        Assert.Contains("Keeps the doctor away<#00000000>: APPLE", screen);
-        Assert.Contains("Fruit\\n<#FFFFFF64>By Tester", screen);
+            "3x2x1\n\nCAT\nDOG\n\nCAT Purrs on a lap\nTester~Pets\n");
+        string screen = s.Run("game", "StandalonePuzzleManager", "|", "wait 1", "screen", "tap LevelBox(Clone) 1", "wait 2", "screen",
+            "tap closeClueTutorial", "drag column0 0 1.1", "wait 1", "drag column0 0 -0.99", "point -4 8", "wait 3", "screen");
+        // The pack's level menu opens on screen, with no tutorial and no main menu in front.
+        Assert.Contains("LevelGroup/tx_packName (100, 0): sample", screen);
+        Assert.DoesNotContain("spell a word", screen);
+        Assert.DoesNotContain("MainMenuManager", screen);
+        Assert.Contains("Purrs on a lap<#00000000>: CAT", screen);
+        Assert.Contains("Pets\\n<#FFFFFF64>By Tester", screen);
+        Assert.Contains("levelOverInfo (0, 0.37): Puzzle complete!", screen);
     }
 
     [Fact]
