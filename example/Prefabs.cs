@@ -1,5 +1,4 @@
 using UnityEngine;
-using TMPro;
 
 /// <summary>
 /// The prefabs that the game instantiates: the level box, the pack and bundle rows of the shop,

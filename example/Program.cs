@@ -1,11 +1,9 @@
 using System;
-using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using TMPro;
 
 /// <summary>
 /// Does Unity's part: builds the scene, starts it, runs frames and takes the player's commands.

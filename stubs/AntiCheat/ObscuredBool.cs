@@ -17,10 +17,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             return input.value;
         }
-
-        public override string ToString()
-        {
-            return value.ToString();
-        }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the anti-cheat toolkit's ObscuredFloat: a float kept plainly, converting both ways.
 using System;
-using System.Globalization;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
@@ -17,11 +16,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator float(ObscuredFloat input)
         {
             return input.value;
-        }
-
-        public override string ToString()
-        {
-            return value.ToString(CultureInfo.InvariantCulture);
         }
     }
 }

@@ -22,10 +22,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             return input is null ? null : input.value;
         }
-
-        public override string ToString()
-        {
-            return value;
-        }
     }
 }

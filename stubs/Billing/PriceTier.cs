@@ -5,9 +5,7 @@ namespace SA.IOSNative.StoreKit
 {
     public struct PriceTier
     {
-        public static readonly PriceTier Tier1 = new PriceTier(0), Tier2 = new PriceTier(1), Tier3 = new PriceTier(2),
-            Tier4 = new PriceTier(3), Tier5 = new PriceTier(4), Tier6 = new PriceTier(5), Tier7 = new PriceTier(6),
-            Tier8 = new PriceTier(7), Tier9 = new PriceTier(8), Tier10 = new PriceTier(9);
+        public static readonly PriceTier Tier2 = new PriceTier(1), Tier3 = new PriceTier(2), Tier4 = new PriceTier(3);
 
         readonly int value;
 
@@ -19,11 +17,6 @@ namespace SA.IOSNative.StoreKit
         public static implicit operator int(PriceTier tier)
         {
             return tier.value;
-        }
-
-        public override string ToString()
-        {
-            return "Tier" + (value + 1);
         }
     }
 }

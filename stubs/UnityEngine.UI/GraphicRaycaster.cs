@@ -7,9 +7,7 @@ namespace UnityEngine.UI
         public enum BlockingObjects
         {
             None = 0,
-            TwoD = 1,
-            ThreeD = 2,
-            All = 3
+            ThreeD = 2
         }
 
         public BlockingObjects blockingObjects = BlockingObjects.None;

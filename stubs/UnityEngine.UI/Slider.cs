@@ -15,7 +15,6 @@ namespace UnityEngine.UI
 
         public float value
         {
-            get { return current; }
             set
             {
                 float v = Mathf.Clamp01(value);

@@ -1,5 +1,4 @@
-// Stand-in for Unity's Behaviour: a component that can be enabled or disabled; switching a
-// MonoBehaviour sends it OnEnable / OnDisable while the scene plays.
+// Stand-in for Unity's Behaviour: a component with its enabled flag (nothing here switches it off).
 namespace UnityEngine
 {
     public class Behaviour : Component
@@ -9,18 +8,6 @@ namespace UnityEngine
         public bool enabled
         {
             get { return m_enabled; }
-            set
-            {
-                if (m_enabled == value)
-                {
-                    return;
-                }
-                m_enabled = value;
-                if (this is MonoBehaviour b)
-                {
-                    EngineHost.Refresh(b);
-                }
-            }
         }
     }
 }

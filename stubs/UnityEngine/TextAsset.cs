@@ -30,10 +30,5 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, bom, data.Length - bom);
             }
         }
-
-        public override string ToString()
-        {
-            return text;
-        }
     }
 }

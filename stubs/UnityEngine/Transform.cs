@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return localRotation; }
             set { localRotation = value; }
         }
 

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Vector3: a point or direction in 3D with the usual vector arithmetic.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -60,11 +59,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return HashCode.Combine(x, y, z);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
         }
     }
 }

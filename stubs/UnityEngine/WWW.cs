@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldWait, IDisposable
+    public class WWW : CustomYieldWait
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -69,10 +69,6 @@ namespace UnityEngine
             {
                 failure = e.InnerException != null ? e.InnerException.Message : e.Message;
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
