@@ -13,8 +13,8 @@ namespace SA.IOSNative.StoreKit
 
     public class PurchaseResult : Result
     {
-        public string ProductIdentifier { get; private set; }
-        public PurchaseState State { get; private set; }
+        public string ProductIdentifier { get; }
+        public PurchaseState State { get; }
     }
 
     public class RestoreResult : Result

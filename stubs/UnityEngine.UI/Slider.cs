@@ -15,6 +15,7 @@ namespace UnityEngine.UI
 
         public float value
         {
+            get { return current; }
             set
             {
                 float v = Mathf.Clamp01(value);

@@ -8,12 +8,12 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
+        public bool enabled { get; } = true;
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
+        public Vector3 center { get; }
 
         public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
     }
