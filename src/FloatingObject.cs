@@ -4,7 +4,7 @@ public class FloatingObject : MonoBehaviour
 {
     public AnimationCurve curve;
     private float initialY;
-    void Start()
+    void Awake()
     {
         initialY = transform.localPosition.y;
 
@@ -23,7 +23,7 @@ public class FloatingObject : MonoBehaviour
     public void killWiggle()
     {
         LeanTween.cancel(gameObject);
-        // Restoring initialY here relies on Start having run before the first disable.
+        // initialY is recorded in Awake, which runs before the first OnEnable.
         transform.localPosition = ExtensionMethods.MoveYTo(transform.localPosition, initialY);
     }
 

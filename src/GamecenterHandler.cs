@@ -133,6 +133,12 @@ public class GamecenterHandler : MonoBehaviour
                     scoreReturnData.Add(data);
                     idler.hide();
                 }
+                else
+                {
+                    // A failed sync shows the local list as it stands.
+                    getLocalPage(family, seed, playerColor, 0, pageSize);
+                    idler.hide();
+                }
             });
     }
     /// <summary>
@@ -179,6 +185,7 @@ public class GamecenterHandler : MonoBehaviour
         if (!localScores.cloudLeaderboardsManager.loggedIn())
         {
             namesDisplay.text = "no internet";
+            idler.hide();
             return;
         }
         

@@ -83,9 +83,9 @@ public class LocalHighscoreList
 				}
 			}
 			
-			currentlyLoadingFromCloud = false;
 			myGroup.saveGroup();
 		}
+		currentlyLoadingFromCloud = false;
 	}
 	
 	public bool submitScore(int score, string name, string platform)

@@ -203,10 +203,11 @@ public class MenuManager : MonoBehaviour
         manager.tutorial.hide();
         if (currentMenu != null)
         {
+            GameObject leaving = currentMenu;
             LeanTween.cancel(currentMenu);
             LeanTween.moveX(currentMenu, rightAnchor.position.x + 4, transitionTime - 0.1f).setEase(LeanTweenType.easeInOutSine).setOnComplete(() =>
             {
-                currentMenu.SetActive(false);
+                leaving.SetActive(false);
             });
         }
         else
@@ -222,7 +223,14 @@ public class MenuManager : MonoBehaviour
             tabs.show();
         }
 
-        if (lastMenu.Count > 0)
+        if (lastMenu.Count > 0 && lastMenu[lastMenu.Count - 1] == null)
+        {
+            // The menu was opened over the game: back returns to the game.
+            lastMenu.RemoveAt(lastMenu.Count - 1);
+            currentMenu = null;
+            UIBackdrop.SetActive(false);
+        }
+        else if (lastMenu.Count > 0)
         {
             lastMenu[lastMenu.Count - 1].SetActive(true);
             lastMenu[lastMenu.Count - 1].SendMessage("refreshData");
@@ -344,8 +352,8 @@ public class MenuManager : MonoBehaviour
             }
         }
 
-        // Pushes even when currentMenu is null, so a null entry can land on the stack; back then
-        // activates it as a menu.
+        // Pushes even when currentMenu is null: the null entry stands for the game, and back
+        // returns to it.
         lastMenu.Add(currentMenu);
     }
 }

@@ -46,6 +46,7 @@ public class NoodleGPGSHandler : MonoBehaviour
 		if (Social.localUser.authenticated) {
 			Debug.Log ("Signing Out!");
 			PlayGamesPlatform.Instance.SignOut();
+			LocalHighscoreListManager.loggedIntoService = false;
 			DontAutoSignIn();
 		} 
 		else {  

@@ -28,11 +28,12 @@ public class OptionsManager : MonoBehaviour
 
     /// <summary>
     /// ignoreVolChange makes the slider's change callback, fired by setting its value here, skip
-    /// the test sound.
+    /// the test sound; it is cleared after, as the value may be unchanged and fire no callback.
     /// </summary>
     private void refreshData() {
         ignoreVolChange = true;
         volumeSlider.value = AudioManager.GetVolume();
+        ignoreVolChange = false;
         sortPacks.Set(manager.options_sortFinishedPacksToBottom);
         conserveBattery.Set(manager.options_conserveBattery);
         doubleTapDefine.Set(manager.options_doubleTapToDefine);

@@ -143,8 +143,7 @@ public class PackListManager : MonoBehaviour
             init();
         }
 
-        // Rows are only created once, and only in All mode; other modes filter rows that already
-        // exist.
+        // Rows are created when none exist (after init or reset); other modes then filter them.
         if (packObjects.Count > 0)
         {
             foreach (PuzzlePackInfo pack in packObjects)
@@ -191,8 +190,9 @@ public class PackListManager : MonoBehaviour
         }
         else
         {
-            if (sort == packListSort.All)
-                addAllPacks();
+            addAllPacks();
+            if (sort != packListSort.All)
+                refreshData();
         }
 
         if (ObscuredPrefs.GetBool("noAds"))

@@ -4,8 +4,7 @@ using TMPro;
 using UnityEngine.UI;
 
 /// <summary>
-/// Tiles order by usefulness, lowest first; ties are broken by a coin flip, so sorting equal tiles
-/// shuffles them.
+/// Tiles order by usefulness, lowest first; tiles of equal usefulness compare equal.
 /// </summary>
 public class SafeWordsTile : MonoBehaviour , IComparable<SafeWordsTile> {
 
@@ -97,13 +96,7 @@ public class SafeWordsTile : MonoBehaviour , IComparable<SafeWordsTile> {
 		} else if (compareTile.usefulness < usefulness) {
 			return 1;
 		} else {
-			// A random tie result is not a consistent ordering: the same pair can compare
-			// differently on each call, and sorting can vary from run to run.
-			if (UnityEngine.Random.value < 0.5f) {
-				return -1;
-			} else {
-				return 1;
-			}
+			return 0;
 		}
 	}
 

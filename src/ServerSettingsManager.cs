@@ -37,6 +37,7 @@ public class ServerSettingsManager : MonoBehaviour
             setSettings(w.text);
             ObscuredPrefs.SetString("serverSettings", w.text);
             ObscuredPrefs.Save();
+            settingsRetrieved = true;
         }
     }
 

@@ -42,6 +42,7 @@ public class TweetAScreenshot : MonoBehaviour {
 
             byte[] bytes = screenShot.EncodeToJPG();
             File.WriteAllBytes(path, bytes);
+            Destroy(screenShot);
 
             NativeShare.Share(shareText + " - http://www.puzzleapp.example", path, "", "TypeShift");
 

@@ -281,7 +281,9 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
     }
     public void startTutorial() {
         foundWords.Clear();
+        puzzleName = string.Empty;
         pLength = 4;
+        puzzleMode = PuzzleMode.standard;
         initPuzzleObjects();
         justCheckingPuzzleSolution = false;
         tx_clue_author.text = string.Empty;
@@ -292,7 +294,6 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
         lexicon.Add("WIRE");
         
         gameboard.eulerAngles = new Vector3(0, 0, 0);
-        puzzleMode = PuzzleMode.standard;
         updateClueText();
         hintButton.SetActive(false);
         backButton.SetActive(false);
@@ -479,7 +480,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
             if (!ObscuredPrefs.GetBool("sawDailyHintTutorial", false)) {
                 openDailyHintTutorial();
                 return;
-            } else {
+            } else if (hints > 0) {
                 // A daily hint pushes totalTime past 90000 once, then adds 600 seconds per hint.
                 // Times at or above 90000 count as hinted: they are shown and stored with 90000
                 // subtracted, and are kept off the leaderboard. For example 30 s plus one hint
@@ -727,7 +728,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                     if (puzzleName == "daily") {
                         if (dailyHighscores.getScore(MyRandom.getDailySeed()) < 0) {
                             ObscuredPrefs.SetInt("TotalDailyPuzzlesSolved", ObscuredPrefs.GetInt("TotalDailyPuzzlesSolved", 0) + 1);
-                            ObscuredPrefs.SetInt("TotalDailyTimePlayed", ObscuredPrefs.GetInt("TotalDailyTimePlayed", 0) + Mathf.FloorToInt(totalTime));
+                            ObscuredPrefs.SetInt("TotalDailyTimePlayed", ObscuredPrefs.GetInt("TotalDailyTimePlayed", 0) + Mathf.FloorToInt(totalTime < 90000f ? totalTime : totalTime - 90000f));
 
                             int dayOfWeek = MyRandom.getDayOfWeek() - 1;
 
@@ -737,7 +738,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                             } else {
                                 ObscuredPrefs.SetInt("totalDailyTime_Day_" + dayOfWeek, ObscuredPrefs.GetInt("totalDailyTime_Day_" + dayOfWeek, 0) + Mathf.FloorToInt(totalTime - 90000f));
                             }
-                            if (Mathf.FloorToInt(totalTime) < ObscuredPrefs.GetInt("bestDailyTime_Day_" + dayOfWeek, 999999)) {
+                            if (Mathf.FloorToInt(totalTime < 90000f ? totalTime : totalTime - 90000f) < ObscuredPrefs.GetInt("bestDailyTime_Day_" + dayOfWeek, 999999)) {
                                 if (totalTime < 90000f) {
                                     ObscuredPrefs.SetInt("bestDailyTime_Day_" + dayOfWeek, Mathf.FloorToInt(totalTime));
                                 } else {
@@ -1183,7 +1184,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
         if (data != "~") {
             Debug.Log("style loading");
             string[] loadMe = data.Split(',');
-            totalTime = float.Parse(loadMe[0]);
+            totalTime = float.Parse(loadMe[0], System.Globalization.CultureInfo.InvariantCulture);
             int newScore = 0;
             int xPos = 0;
             string[] data2 = loadMe[1].Split('^');
@@ -1283,7 +1284,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
             // The format is "totalTime," followed by one "^"-terminated entry per tile, in column
             // then tile order. Standard mode writes 1 or 0 for solved; clue mode writes the tile's
             // current usefulness. For example "42.5,1^0^1^" is three tiles after 42.5 seconds.
-            string dataToSave = totalTime + ",";
+            string dataToSave = totalTime.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             int point = 0;
             foreach (SafeWordsColumn s in tumblers) {
                 if (point < pLength) {

@@ -26,7 +26,7 @@ public class waitingAnimator : MonoBehaviour
             // The first move comes 0.5 s after playAnimation, then one every 2 s.
             if(wait <= 0f){
                 AudioManager.VibTumblerMove();
-                int whichColumn = Mathf.FloorToInt(UnityEngine.Random.Range(0f,(float)columns.Length));
+                int whichColumn = UnityEngine.Random.Range(0,columns.Length);
                 float target = columns[whichColumn].transform.localPosition.y;
                 // Loops until the target differs from the column's current height, so every step
                 // visibly moves something.
@@ -56,6 +56,7 @@ public class waitingAnimator : MonoBehaviour
     public void stopAnimation(){
         this.playing = false;
         foreach(GameObject tempColumn in this.columns){
+            LeanTween.cancel(tempColumn);
             tempColumn.transform.localPosition = tempColumn.transform.localPosition.MoveYTo(0f);
         }
     }

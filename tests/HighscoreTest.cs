@@ -105,6 +105,18 @@ public class HighscoreTest
         Assert.True(group.getScores("1").scores[1].posted);
     }
 
+    [Fact]
+    public void AFailedFriendsLoadEndsLoading()
+    {
+        StartManager();
+        LeaderboardsManager.offline = true;
+        LocalHighscoreList list = List(0, false, false, false);
+        list.loadFriendScores(new GameObject("cloud").AddComponent<LeaderboardsManager>(), null);
+        EngineHost.Run(0.1f);
+        EngineHost.Reset();
+        Assert.False(list.currentlyLoadingFromCloud);
+    }
+
     static LocalHighscoreListManager StartManager()
     {
         EngineHost.Reset();

@@ -39,9 +39,14 @@ public class LeaderboardTest
         string friends = Play.More("tap toggle", "wait 1", "screen");
         Assert.Contains("stuff/friendsToggle (0, 0): - Friends Only -", friends);
         Assert.Contains("stuff/names (0, 0): <#62C7C2>You</color>\\nAnn\n", friends);
+        LeaderboardsManager.offline = true;
+        string offline = Play.More("tap toggle", "wait 1", "tap toggle", "wait 1", "screen");
+        Assert.Contains("stuff/names (0, 0): <#62C7C2>You</color>\\nAnn\n", offline);
+        Assert.False(Play.Find<waitingAnimator>().stuff.activeSelf);
         Assert.DoesNotContain("GameLeaderboardObject", Play.More("tap quit", "wait 1", "screen"));
         // Signed out with no daily score today, the board's button hides.
         Play.More("tap options", "wait 1", "tap googlePlay", "wait 1", "tap home", "wait 1");
+        Assert.False(LocalHighscoreListManager.loggedIntoService);
         Assert.Throws<System.ArgumentException>(() => Play.More("tap showHighscores"));
     }
 }

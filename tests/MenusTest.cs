@@ -53,7 +53,7 @@ public class MenusTest
         string home = Play.More("tap home", "wait 1", "screen");
         string dragged = Play.More("tap loadLastPack", "wait 1", "drag BackDrag 3 0", "wait 1", "back", "wait 1", "screen");
         Assert.Contains("the app would move to the background", dragged);
-        string puzzle = Play.More("tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1", "screen");
+        string puzzle = Play.More("tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 1", "tap showHintsMenu", "wait 1", "back", "wait 1", "screen");
         string level = Play.More("back", "wait 1", "screen");
         foreach (string s in new[] { home, dragged, Play.More("back", "wait 1", "screen") })
         {
@@ -63,6 +63,20 @@ public class MenusTest
         Assert.Contains("Vanilla - 1 of 5", puzzle);
         Assert.DoesNotContain("(100, 0)", puzzle);
         Assert.Contains("LevelGroup/tx_packName (100, 0): Vanilla", level);
+    }
+
+    [Fact]
+    public void AFloatingObjectBobsAboutItsPlacedHeight()
+    {
+        EngineHost.Reset();
+        EngineHost.StartScene();
+        GameObject go = new GameObject("float");
+        go.transform.localPosition = new Vector3(0, 3, 0);
+        go.AddComponent<FloatingObject>();
+        EngineHost.Run(1);
+        float y = go.transform.localPosition.y;
+        EngineHost.Reset();
+        Assert.InRange(y, 3f, 3.05f);
     }
 
     [Fact]

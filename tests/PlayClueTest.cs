@@ -79,6 +79,8 @@ public class PlayClueTest
         Assert.Contains("\\n3. Sour yellow citrus<#00000000>: LEMON", output);
         Assert.Contains("<s>3. Sour yellow citrus</s>", output);
         Assert.Contains("tx_score (-1.09, 0): 1/4", output);
+        Play.More("back", "wait 1", "tap options", "wait 1", "tap replayTutorial", "wait 1");
+        Assert.Equal(0.82f, Play.Find<TypeShiftPuzzleManager>().puzzleCamera.ZoomFactor);
     }
 
     [Fact]

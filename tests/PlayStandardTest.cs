@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -97,6 +98,32 @@ public class PlayStandardTest
             "Time: 1:4", "<#F8E34F>PLANT</color>", "<#F8E34F>GRANT</color>", "): 7/7",
             "): 0/7", "Vanilla - 2 of 5");
         Assert.False(File.Exists(Path.Combine(data, "Vanilla_0")));
+    }
+
+    [Fact]
+    public void ProgressAndTimeSurviveARestartWhereTheDecimalMarkIsAComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            string data = Play.NewDataFolder();
+            Play.Game(data, AfterTutorial("drag column1 0 -1.1", "wait 1"));
+            string output = Play.Game(data, "wait 1", "tap loadLastPack", "wait 1", "tap LevelBox(Clone)", "wait 2", "screen",
+                "drag column0 0 -1.1", "wait 1", "drag column1 0 1.1", "wait 3", "screen");
+            InOrder(output, "): 5/7", "Time: 0:0", "): 7/7");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void TilesOfEqualUsefulnessCompareEqual()
+    {
+        SafeWordsTile a = new UnityEngine.GameObject("a").AddComponent<SafeWordsTile>();
+        Assert.Equal(0, a.CompareTo(new UnityEngine.GameObject("b").AddComponent<SafeWordsTile>()));
     }
 
     [Fact]

@@ -50,6 +50,15 @@ public class ShopTest
     }
 
     [Fact]
+    public void ChangingTheSortFinishedOptionKeepsTheFilteredList()
+    {
+        Play.Game(Play.Returning(), "wait 1", "tap packs", "wait 1", "tap changeSort", "wait 1");
+        string clue = Play.More("tap options", "wait 1", "tap sortPacks", "tap packs", "wait 1", "screen");
+        Assert.Matches("Clue Packs(.|\n)*Cinnamon(.|\n)*Mango", clue);
+        Assert.DoesNotMatch("tx_packTitle.*(Vanilla|Lemon|Lime)|BundleInfo", clue);
+    }
+
+    [Fact]
     public void MarkedPurchasesUnlockThePackOrBothBundlePacksAndRemoveAds()
     {
         Play.Game(Play.Returning(), "wait 1", "tap packs", "wait 1");

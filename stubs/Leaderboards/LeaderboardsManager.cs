@@ -1,7 +1,7 @@
 // Stand-in for the client of the cloud leaderboard service: boards kept in memory (cleared by
 // EngineHost.onReset), one best record per user on each board (family + leaderboard id), sorted
 // by the family's score sense (from LocalHighscoreListManager on the same object; lower first when
-// the family is unknown). Answers come on a later frame. The platform is stored with each record;
+// the family is unknown). Answers come on a later frame; offline (set by a test), requests fail. The platform is stored with each record;
 // boards are shared across platforms.
 using System;
 using System.Collections;
@@ -12,10 +12,11 @@ using UnityEngine;
 public class LeaderboardsManager : MonoBehaviour
 {
     static readonly Dictionary<string, List<LeaderboardRecord>> boards = new Dictionary<string, List<LeaderboardRecord>>();
+    public static bool offline;
 
     static LeaderboardsManager()
     {
-        EngineHost.onReset += boards.Clear;
+        EngineHost.onReset += () => { boards.Clear(); offline = false; };
     }
 
     public bool loggedIn()
@@ -69,7 +70,8 @@ public class LeaderboardsManager : MonoBehaviour
         {
             records.Add(new LeaderboardRecord(r.UserId, r.UserName, r.Score, r.Provider));
         }
-        Later.Run(() => callback(new LeaderboardResults(true, records.Count + " records", records)));
+        bool online = !offline;
+        Later.Run(() => callback(new LeaderboardResults(online, online ? records.Count + " records" : "offline", online ? records : new ArrayList())));
     }
 
     List<LeaderboardRecord> Board(string family, string leaderboardId)
