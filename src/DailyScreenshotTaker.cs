@@ -43,10 +43,10 @@ public class DailyScreenshotTaker : MonoBehaviour
         puzzleManager.tx_clue_author.text = "<#" + ColorX.RGBToHex(puzzleManager.tx_clue_author.color) + "64>Daily Puzzle" + "\n" + MyRandom.getDayTitle(-1 * daysForward);
 
         // daysForward moves forward before the file name is built, so the name, and the text file
-        // name in Update, use the seed of the day after the one just loaded.
+        // name in Update, go one day back (1 - daysForward) to the seed of the day just loaded.
         daysForward++;
 
-        dayTitle = MyRandom.getDailySeed(-1 * daysForward) + ".png";
+        dayTitle = MyRandom.getDailySeed(1 - daysForward) + ".png";
     }
 
     void loadNextWebPuzzle()
@@ -78,9 +78,8 @@ public class DailyScreenshotTaker : MonoBehaviour
             puz.coreWords[i] = words[4 + puz.yLen + i];
         }
 
-        // allWords takes the line at 4 + yLen + 1, which is the second core word line, not the
-        // line after all the core words.
-        puz.allWords[0] = words[4 + puz.yLen + 1];
+        // allWords takes the line after all the core words.
+        puz.allWords[0] = words[4 + puz.yLen + puz.yLen];
 
         puzzleManager.setupPuzzle((StoredPuzzles.CompressedPuzzle)puz, "daily");
 
@@ -90,7 +89,7 @@ public class DailyScreenshotTaker : MonoBehaviour
 
         daysForward++;
 
-        dayTitle = MyRandom.getDailySeed(-1 * daysForward) + ".png";
+        dayTitle = MyRandom.getDailySeed(1 - daysForward) + ".png";
 
     }
 
@@ -120,11 +119,11 @@ public class DailyScreenshotTaker : MonoBehaviour
 
                 if (AppPuzzles)
                 {
-                    System.IO.File.WriteAllText ( Application.dataPath + "/../Twitter/App/" + MyRandom.getDailySeed(-1 * daysForward) + ".txt", fileData );
+                    System.IO.File.WriteAllText ( Application.dataPath + "/../Twitter/App/" + MyRandom.getDailySeed(1 - daysForward) + ".txt", fileData );
                 }                  
                 else
                 {
-                    System.IO.File.WriteAllText(Application.dataPath + "/../Twitter/MW/" + MyRandom.getDailySeed(-1 * daysForward) + ".txt", fileData);
+                    System.IO.File.WriteAllText(Application.dataPath + "/../Twitter/MW/" + MyRandom.getDailySeed(1 - daysForward) + ".txt", fileData);
                 }
             }
             else if (AppPuzzles)

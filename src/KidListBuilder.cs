@@ -19,10 +19,10 @@ public class KidListBuilder : MonoBehaviour
 
         foreach (string word in words)
         {
-            // Drops the last character of each line, assumed to be the '\r' of a CRLF file; a
-            // final line without one loses a real letter, and an empty line makes the length
-            // negative and throws.
-            string myWord = word.Substring(0, word.Length - 1);
+            // Drops the '\r' of a CRLF line; an empty line gets no row.
+            string myWord = word.TrimEnd('\r');
+            if (myWord.Length == 0)
+                continue;
             Debug.Log("|" + myWord[myWord.Length - 1] + "|");
             fileData += myWord + ",";
 

@@ -27,7 +27,7 @@ public class StandalonePuzzleManager : MonoBehaviour
 			if (f.Name [0] != '.') {
 				if (!f.Name.Contains ("meta")) {
 					Debug.Log (f.Name);
-					puzzles.Add (new CompressedCluePuzzle (Application.dataPath + s + "working_puzzles/" + f.Name, true));
+					puzzles.Add (new CompressedCluePuzzle (f.FullName, true));
 				}
 			}
 		}

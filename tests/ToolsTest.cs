@@ -174,12 +174,13 @@ public class ToolsTest
     public void KidListBuilderWritesEachWordsEndings()
     {
         using Sandbox s = new Sandbox();
-        File.WriteAllText("kids.txt", "jump\r\nrun\r\npony\r");
+        File.WriteAllText("kids.txt", "jump\r\nrun\n\npony\r\n");
         s.Run("KidListBuilder", "kidsList=kids.txt", "|", "wait 0.1");
         string[] rows = File.ReadAllLines(Path.Combine(s.Project, "kidListEndings.csv"));
         Assert.Equal("jump,jumps,jumping,jumped,jumper,jumpers,N/A,N/A,N/A,N/A,N/A,N/A,N/A", rows[0]);
         Assert.Equal("run,runs,N/A,N/A,N/A,N/A,N/A,N/A,running,N/A,runner,runners,N/A", rows[1]);
         Assert.Equal("pony,N/A,N/A,N/A,N/A,N/A,N/A,N/A,N/A,N/A,N/A,N/A,ponies", rows[2]);
+        Assert.Equal(3, rows.Length);
     }
 
     [Fact]
@@ -202,8 +203,8 @@ public class ToolsTest
     public void StandalonePuzzleManagerPlaysTheWorkingPuzzles()
     {
         using Sandbox s = new Sandbox();
-        Directory.CreateDirectory(Path.Combine(s.Root, "working_puzzles"));
-        File.WriteAllText(Path.Combine(s.Root, "working_puzzles", "test.txt"),
+        Directory.CreateDirectory(Path.Combine(s.Root, "working_puzzles", "pets"));
+        File.WriteAllText(Path.Combine(s.Root, "working_puzzles", "pets", "test.txt"),
             "3x2x1\n\nCAT\nDOG\n\nCAT Purrs on a lap\nTester~Pets\n");
         string screen = s.Run("game", "StandalonePuzzleManager", "|", "wait 1", "screen", "tap LevelBox(Clone) 1", "wait 2", "screen",
             "tap closeClueTutorial", "drag column0 0 1.1", "wait 1", "drag column0 0 -0.99", "point -4 8", "wait 3", "screen");
@@ -226,20 +227,23 @@ public class ToolsTest
         for (int d = 0; d < 3; d++)
         {
             string grid = string.Join("\n", Enumerable.Range(0, 3).Select(r => new string(Enumerable.Range(0, 5).Select(c => days[d][(r + c) % 3][c]).ToArray())));
-            File.WriteAllText(Path.Combine(web, MyRandom.getDayWebPackFilename(2 - d) + ".txt"), "5\n3\n-\n-\n" + grid + "\n" + string.Join("\n", days[d]) + "\n");
+            File.WriteAllText(Path.Combine(web, MyRandom.getDayWebPackFilename(2 - d) + ".txt"), "5\n3\n-\n-\n" + grid + "\n" + string.Join("\n", days[d]) + "\n" + (d == 2 ? "BARGE\n" : ""));
         }
         string twitter = Path.Combine(s.Project, "Twitter", "MW");
         Directory.CreateDirectory(twitter);
-        string screen = s.Run("game", "DailyScreenshotTaker", "wordsInstead=true", "|", "wait 1", "screen");
+        // the last day's puzzle stays on the board: BARGE, its all-words line, is a word of it
+        string screen = s.Run("game", "DailyScreenshotTaker", "wordsInstead=true", "|", "wait 1", "screen",
+            "drag column1 0 1.1", "wait 1", "drag column2 0 1.1", "wait 1", "drag column3 0 -1.1", "wait 1", "screen");
+        Assert.Contains("tx_score (-1.66, 0): 5/15", screen);
         for (int d = 0; d < 3; d++)
         {
-            // the file of the day loaded is named after the seed of the day after it
-            string file = Path.Combine(twitter, MyRandom.getDailySeed(1 - d) + ".txt");
+            // the file of the day loaded is named after its seed
+            string file = Path.Combine(twitter, MyRandom.getDailySeed(2 - d) + ".txt");
             Assert.Equal(days[d][0] + ", " + days[d][1] + ", and " + days[d][2], File.ReadAllText(file));
         }
         Assert.Contains("Daily Puzzle\\n" + MyRandom.getDayTitle(0), screen);
         s.Run("game", "DailyScreenshotTaker", "|", "wait 1");
-        Assert.True(File.Exists(Path.Combine(twitter, MyRandom.getDailySeed(-1) + ".png")));
+        Assert.True(File.Exists(Path.Combine(twitter, MyRandom.getDailySeed(2) + ".png")));
     }
 
     [Fact]
@@ -260,7 +264,7 @@ public class ToolsTest
         for (int d = 2; d >= 0; d--)
         {
             string[] words = daily.puzzles[MyRandom.getDay(d) - 1].coreWords;
-            string file = Path.Combine(s.Project, "Twitter", "App", MyRandom.getDailySeed(d - 1) + ".txt");
+            string file = Path.Combine(s.Project, "Twitter", "App", MyRandom.getDailySeed(d) + ".txt");
             Assert.Equal(string.Join(", ", words.Take(words.Length - 1)) + ", and " + words.Last(), File.ReadAllText(file));
         }
     }
