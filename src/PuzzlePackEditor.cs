@@ -125,10 +125,10 @@ public class CluePuzzlePack
             {
                 bool foundLetter = false;
 
-                for (int i = 0; i < puzzle.puzzle.GetLength(1); i++)
+                for (int i = 0; letter < puzzle.puzzle.GetLength(0) && i < puzzle.puzzle.GetLength(1); i++)
                 {
-                    // The letter at position letter must appear in grid row letter; a word longer
-                    // than the grid's first dimension goes out of bounds.
+                    // The letter at position letter must appear in grid row letter; a letter past
+                    // the grid's first dimension is not found.
                     if (puzzle.puzzle[letter, i] == word[letter])
                     {
                         mask[letter, i] = true;

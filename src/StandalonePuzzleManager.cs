@@ -25,7 +25,7 @@ public class StandalonePuzzleManager : MonoBehaviour
 		foreach (FileInfo f in info) {
 			// Hidden files and Unity .meta files are skipped.
 			if (f.Name [0] != '.') {
-				if (!f.Name.Contains ("meta")) {
+				if (!f.Name.EndsWith (".meta")) {
 					Debug.Log (f.Name);
 					puzzles.Add (new CompressedCluePuzzle (f.FullName, true));
 				}

@@ -146,6 +146,7 @@ public class Lexicon :  ISerializable, IEnumerable<string>
 
 			word = word.ToUpper();
 			ForkStack.Clear();
+			Stack.Clear();
 			// The root node sits at position 0 of LexiconData.
 			Stack.Add(0);
 
