@@ -1,8 +1,8 @@
 // Stand-in for the client of the cloud leaderboard service: boards kept in memory (cleared by
 // EngineHost.onReset), one best record per user on each board (family + leaderboard id), sorted
 // by the family's score sense (from LocalHighscoreListManager on the same object; lower first when
-// the family is unknown). Answers come on a later frame; offline (set by a test), requests fail. The platform is stored with each record;
-// boards are shared across platforms.
+// the family is unknown). Answers come on a later frame; while offline (set by a test), requests
+// fail. The platform is stored with each record; boards are shared across platforms.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,6 +60,11 @@ public class LeaderboardsManager : MonoBehaviour
     // startRank is 1-based; friends (user ids), when given, limits the board to those users.
     public void GetLeaderboard(string leaderboardId, string family, int startRank, int count, string platform, string[] friends, Action<LeaderboardResults> callback)
     {
+        if (offline)
+        {
+            Later.Run(() => callback(new LeaderboardResults(false, "offline", new ArrayList())));
+            return;
+        }
         IEnumerable<LeaderboardRecord> rows = Board(family, leaderboardId);
         if (friends != null)
         {
@@ -70,8 +75,7 @@ public class LeaderboardsManager : MonoBehaviour
         {
             records.Add(new LeaderboardRecord(r.UserId, r.UserName, r.Score, r.Provider));
         }
-        bool online = !offline;
-        Later.Run(() => callback(new LeaderboardResults(online, online ? records.Count + " records" : "offline", online ? records : new ArrayList())));
+        Later.Run(() => callback(new LeaderboardResults(true, records.Count + " records", records)));
     }
 
     List<LeaderboardRecord> Board(string family, string leaderboardId)
