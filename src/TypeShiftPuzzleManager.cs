@@ -727,8 +727,10 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                     // nothing twice.
                     if (puzzleName == "daily") {
                         if (dailyHighscores.getScore(MyRandom.getDailySeed()) < 0) {
+                            // The time without the hint marker, as the per-day figures store it.
+                            int unhintedTime = Mathf.FloorToInt(totalTime < 90000f ? totalTime : totalTime - 90000f);
                             ObscuredPrefs.SetInt("TotalDailyPuzzlesSolved", ObscuredPrefs.GetInt("TotalDailyPuzzlesSolved", 0) + 1);
-                            ObscuredPrefs.SetInt("TotalDailyTimePlayed", ObscuredPrefs.GetInt("TotalDailyTimePlayed", 0) + Mathf.FloorToInt(totalTime < 90000f ? totalTime : totalTime - 90000f));
+                            ObscuredPrefs.SetInt("TotalDailyTimePlayed", ObscuredPrefs.GetInt("TotalDailyTimePlayed", 0) + unhintedTime);
 
                             int dayOfWeek = MyRandom.getDayOfWeek() - 1;
 
@@ -738,7 +740,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                             } else {
                                 ObscuredPrefs.SetInt("totalDailyTime_Day_" + dayOfWeek, ObscuredPrefs.GetInt("totalDailyTime_Day_" + dayOfWeek, 0) + Mathf.FloorToInt(totalTime - 90000f));
                             }
-                            if (Mathf.FloorToInt(totalTime < 90000f ? totalTime : totalTime - 90000f) < ObscuredPrefs.GetInt("bestDailyTime_Day_" + dayOfWeek, 999999)) {
+                            if (unhintedTime < ObscuredPrefs.GetInt("bestDailyTime_Day_" + dayOfWeek, 999999)) {
                                 if (totalTime < 90000f) {
                                     ObscuredPrefs.SetInt("bestDailyTime_Day_" + dayOfWeek, Mathf.FloorToInt(totalTime));
                                 } else {
