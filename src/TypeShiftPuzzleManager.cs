@@ -1189,22 +1189,22 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
             totalTime = float.Parse(loadMe[0], System.Globalization.CultureInfo.InvariantCulture);
             int newScore = 0;
             int xPos = 0;
-            string[] data2 = loadMe[1].Split('^');
-            int count1 = 0, count2 = 0;
-            foreach (string s in data2) {
+            string[] tileEntries = loadMe[1].Split('^');
+            int savedTileCount = 0, boardTileCount = 0;
+            foreach (string s in tileEntries) {
                 if (s != string.Empty) {
-                    count1++;
+                    savedTileCount++;
                 }
             }
             foreach (SafeWordsColumn s in tumblers) {
                 foreach (SafeWordsTile t in s.tiles) {
-                    count2++;
+                    boardTileCount++;
                 }
             }
-            Debug.Log("style " + count1 + ", " + count2 + ", " + nTiles);
+            Debug.Log("style " + savedTileCount + ", " + boardTileCount + ", " + nTiles);
             // In standard mode the saved tile count must equal nTiles, or the save is ignored;
             // this covers a puzzle whose layout changed since the save. Clue mode skips the check.
-            if ((count1 == nTiles && puzzleMode == PuzzleMode.standard) || puzzleMode == PuzzleMode.clue) {
+            if ((savedTileCount == nTiles && puzzleMode == PuzzleMode.standard) || puzzleMode == PuzzleMode.clue) {
                 Debug.Log("style tiles equal");
                 foreach (SafeWordsColumn s in tumblers) {
                     if (xPos < pLength) {
@@ -1213,13 +1213,13 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                                 // A tile whose usefulness is below its starting usefulness has
                                 // been used by at least one solved clue word, so it is shown
                                 // solved.
-                                t.usefulness = int.Parse(data2[point]);
+                                t.usefulness = int.Parse(tileEntries[point]);
                                 if (t.usefulness < t.startingUsefulness) {
                                     t.solve(0, 0, true);
                                 }
                                 point++;
                             } else {
-                                if (data2[point] == "1") {
+                                if (tileEntries[point] == "1") {
                                     t.solve(0, 0, true);
                                     newScore++;
                                 }
@@ -1247,9 +1247,9 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                     if (wordData != "~") {
                         // Found words are joined with "." when saved, so a word containing "."
                         // would split apart.
-                        string[] data3 = wordData.Split('.');
-                        for (int x = 0; x < data3.Length; x++) {
-                            foundWords.Add(data3[x]);
+                        string[] savedWords = wordData.Split('.');
+                        for (int x = 0; x < savedWords.Length; x++) {
+                            foundWords.Add(savedWords[x]);
                         }
                     }
                 } else if (puzzleMode == PuzzleMode.clue) {
