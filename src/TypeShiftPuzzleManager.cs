@@ -1287,9 +1287,9 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
             // then tile order. Standard mode writes 1 or 0 for solved; clue mode writes the tile's
             // current usefulness. For example "42.5,1^0^1^" is three tiles after 42.5 seconds.
             string dataToSave = totalTime.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
-            int point = 0;
+            int xPos = 0;
             foreach (SafeWordsColumn s in tumblers) {
-                if (point < pLength) {
+                if (xPos < pLength) {
                     foreach (SafeWordsTile t in s.tiles) {
                         if (puzzleMode == PuzzleMode.clue) {
                             dataToSave += t.usefulness + "^";
@@ -1301,7 +1301,7 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                         }
                     }
                 }
-                point++;
+                xPos++;
             }
             if (saveOldStyle) {
                 ObscuredPrefs.SetString(puzzleName, dataToSave);
