@@ -1118,9 +1118,9 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                     // letter part are drawn in the good colour, and the rest are muted.
                     if (clues[i].clueWord.Contains("~")) {
                         string poopleWord = clues[i].clueWord.Substring(0, clues[i].clueWord.IndexOf("~"));
-                        string none = clues[i].clueWord.Substring(clues[i].clueWord.IndexOf("~") + 1);
+                        string display = clues[i].clueWord.Substring(clues[i].clueWord.IndexOf("~") + 1);
                         tx_clue.text += "</s></color>: <#" + goodHex + ">";
-                        foreach (char c in none) {
+                        foreach (char c in display) {
                             if (poopleWord.Contains(c + "")) {
                                 tx_clue.text += c;
                             } else {
