@@ -156,7 +156,7 @@ public class Alphabet : ISerializable
 			int index = ((int)wordCaps[i]) - ((int)letters[0]);
 			if (index >= 0 && index < scoreValue.Length)
 			{
-				score += (int)scoreValue[index];
+				score += scoreValue[index];
 			}
 		}
 		return score;

@@ -37,7 +37,7 @@ public class DailyScreenshotTaker : MonoBehaviour
     {
         delayTime = 0.0f;
         dailyPuzzles = PlayerPrefsSerializer.LoadFileES<PuzzlePack>("PuzzlePacks/dailyPuzzles/" + MyRandom.getDailyPackName(-1 * daysForward) + ".bytes?encrypt=true&password=PUZZLE_PACK_PASSWORD&savelocation=Resources") as PuzzlePack;
-        puzzleManager.setupPuzzle((StoredPuzzles.CompressedPuzzle)dailyPuzzles.puzzles[MyRandom.getDay(-1 * daysForward) - 1], "daily");
+        puzzleManager.setupPuzzle(dailyPuzzles.puzzles[MyRandom.getDay(-1 * daysForward) - 1], "daily");
         ready = true;
         
         puzzleManager.tx_clue_author.text = "<#" + ColorX.RGBToHex(puzzleManager.tx_clue_author.color) + "64>Daily Puzzle" + "\n" + MyRandom.getDayTitle(-1 * daysForward);
@@ -81,7 +81,7 @@ public class DailyScreenshotTaker : MonoBehaviour
         // allWords takes the line after all the core words.
         puz.allWords[0] = words[4 + puz.yLen + puz.yLen];
 
-        puzzleManager.setupPuzzle((StoredPuzzles.CompressedPuzzle)puz, "daily");
+        puzzleManager.setupPuzzle(puz, "daily");
 
         ready = true;
 

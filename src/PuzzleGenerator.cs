@@ -84,7 +84,7 @@ public class PuzzleGenerator : MonoBehaviour
                         uniform = true;
                 }
                 else if (text_num == 1)
-                    wordLength = int.Parse(line.ToString());
+                    wordLength = int.Parse(line);
                 else if (text_num == 2)
                 {
                     // Each character is one difficulty, so only single-digit grades can be stored,
