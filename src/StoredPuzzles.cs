@@ -140,8 +140,7 @@ public class StoredPuzzles
     {
         // false orders before true, so used puzzles come first; OrderBy is stable, so order within
         // each group is kept.
-        List<CompressedPuzzle> newList = puzzles.OrderBy(o => o.usedInSet == false).ToList();
-        puzzles = newList;
+        puzzles = puzzles.OrderBy(o => o.usedInSet == false).ToList();
     }
 
     string puzzleToString(char[,] puzzle)

@@ -117,8 +117,7 @@ public class Lexicon :  ISerializable, IEnumerable<string>
 						// rather than turned into an absolute position.
 						if (node_jump_offsets[letter_index] != 0)
 						{
-							uint val = current_node_loc + node_jump_offsets[letter_index] + skip;
-							node_jump_offsets[letter_index] = val;
+							node_jump_offsets[letter_index] = current_node_loc + node_jump_offsets[letter_index] + skip;
 						}
 					}
 				}
@@ -423,23 +422,18 @@ public class Lexicon :  ISerializable, IEnumerable<string>
 		public List<string> ChooseWords(int minLength, int maxLength)
 		{
 			// Each call enumerates the whole lexicon.
-			var words = this.Where(s => s.Length >= minLength && s.Length <= maxLength);			
-
-			return words.ToList();
+			return this.Where(s => s.Length >= minLength && s.Length <= maxLength).ToList();
 		}
 		
 		public List<string> ChooseWordsOfSize(int size)
 		{
-			var words = this.Where(s => s.Length == size);			
-
-			return words.ToList();
+			return this.Where(s => s.Length == size).ToList();
 		}
 		
 		
 		public string ChooseWordOfSize(int size)
 		{
-			var words = this.Where(s => s.Length == size);
-			var wordsList = words.ToList();
+			var wordsList = this.Where(s => s.Length == size).ToList();
 
 			// Random.Range with int arguments excludes the upper bound, so the index stays within
 			// the list.
