@@ -171,8 +171,8 @@ public class PuzzleGenerator : MonoBehaviour
         if (uniform)
             filename += "u";
         filename += wordLength + "_";
-        foreach (int word in difficulty)
-            filename += word.ToString();
+        foreach (int grade in difficulty)
+            filename += grade.ToString();
         Debug.Log("next file: " + filename);
         console.text = "next file: " + filename;
 
@@ -349,7 +349,7 @@ public class PuzzleGenerator : MonoBehaviour
             int number0 = 0;
             int number1 = 0;
             int number2 = 0;
-            int numberDoubt = 0;
+            int difficultyScore = 0;
             int letterNum = 0;
             foreach (List<TileData> column in generatedPuzzle.tumblers)
             {
@@ -368,17 +368,17 @@ public class PuzzleGenerator : MonoBehaviour
                         number2++;
                     }
                     letterNum++;
-                    numberDoubt += tile.usefulness;
+                    difficultyScore += tile.usefulness;
                 }
             }
             print("!" + number0);
             // The tile usefulness total is integer-divided by letterNum + 1000, then tiles used by
             // one, two or three words lower the score by 100, 20 and 10 each.
-            numberDoubt /= letterNum + 1000;
-            numberDoubt -= number0 * 100;
-            numberDoubt -= number1 * 20;
-            numberDoubt -= number2 * 10;
-            generatedPuzzle.difficulty = numberDoubt;
+            difficultyScore /= letterNum + 1000;
+            difficultyScore -= number0 * 100;
+            difficultyScore -= number1 * 20;
+            difficultyScore -= number2 * 10;
+            generatedPuzzle.difficulty = difficultyScore;
         }
         else
         {

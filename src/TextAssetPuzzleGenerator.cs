@@ -267,7 +267,7 @@ public class TextAssetPuzzleGenerator : MonoBehaviour
                 center[i] = Mathf.FloorToInt((float)puzzle.tumblers[i].Count / 2f);
             }
             for (int w = 0; w < longestColumn; w++) {
-                string countCheck = string.Empty;
+                string row = string.Empty;
                 for (int i = 0; i < puzzle.tumblers.Length; i++) {
                     // Aligns each column's middle with the middle row; with longestColumn 4 and a
                     // column of 3, center is 1, so row w reads index w-1.
@@ -275,26 +275,26 @@ public class TextAssetPuzzleGenerator : MonoBehaviour
                     // Short columns skip out-of-range rows, and such rows fail the length test, so
                     // only full-width rows can cause rejection.
                     if (puzzle.tumblers[i].Count > index && index >= 0) {
-                        countCheck += puzzle.tumblers[i][index].letter;
+                        row += puzzle.tumblers[i][index].letter;
 
                     }
                 }
                 if (listOnly) {
-                    if (countCheck.Length == puzzle.tumblers.Length && wordsMaster.Contains(countCheck)) {
-                        print(countCheck + " / shuffle again");
+                    if (row.Length == puzzle.tumblers.Length && wordsMaster.Contains(row)) {
+                        print(row + " / shuffle again");
                         rejected = true;
                         
                     } else {
-                        print(countCheck);
+                        print(row);
 
                     }
                 } else {
-                    if (countCheck.Length == puzzle.tumblers.Length && master.CheckWord(countCheck)) {
-                        print(countCheck + " / shuffle again");
+                    if (row.Length == puzzle.tumblers.Length && master.CheckWord(row)) {
+                        print(row + " / shuffle again");
                         rejected = true;
 
                     } else {
-                        print(countCheck);
+                        print(row);
 
                     }
                 }
