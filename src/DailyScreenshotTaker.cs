@@ -17,7 +17,7 @@ public class DailyScreenshotTaker : MonoBehaviour
 
     public bool ready = false;
     int daysForward = 0;
-    string dayTitle = string.Empty;
+    string screenshotName = string.Empty;
 
     float delayTime = 0.0f;
 
@@ -46,7 +46,7 @@ public class DailyScreenshotTaker : MonoBehaviour
         // name in Update, go one day back (1 - daysForward) to the seed of the day just loaded.
         daysForward++;
 
-        dayTitle = MyRandom.getDailySeed(1 - daysForward) + ".png";
+        screenshotName = MyRandom.getDailySeed(1 - daysForward) + ".png";
     }
 
     void loadNextWebPuzzle()
@@ -56,10 +56,10 @@ public class DailyScreenshotTaker : MonoBehaviour
 
         TextAsset file = (TextAsset)Resources.Load("PuzzlePacks/Editor/DailyPuzzleForWebExport/" + MyRandom.getDayWebPackFilename(-1 * daysForward));
 
-        string[] words = file.text.Split('\n');
+        string[] lines = file.text.Split('\n');
 
-        puz.xLen = int.Parse(words[0]);
-        puz.yLen = int.Parse(words[1]);
+        puz.xLen = int.Parse(lines[0]);
+        puz.yLen = int.Parse(lines[1]);
 
         puz.coreWords = new string[puz.yLen];
         puz.allWords = new string[1];
@@ -69,17 +69,17 @@ public class DailyScreenshotTaker : MonoBehaviour
         {
             for (int j = 0; j < puz.xLen; j++)
             {
-                puz.puzzle[j, i] = words[4 + i][j];
+                puz.puzzle[j, i] = lines[4 + i][j];
             }
         }
 
         for (int i = 0; i < puz.yLen; i++)
         {
-            puz.coreWords[i] = words[4 + puz.yLen + i];
+            puz.coreWords[i] = lines[4 + puz.yLen + i];
         }
 
         // allWords takes the line after all the core words.
-        puz.allWords[0] = words[4 + puz.yLen + puz.yLen];
+        puz.allWords[0] = lines[4 + puz.yLen + puz.yLen];
 
         puzzleManager.setupPuzzle(puz, "daily");
 
@@ -89,7 +89,7 @@ public class DailyScreenshotTaker : MonoBehaviour
 
         daysForward++;
 
-        dayTitle = MyRandom.getDailySeed(1 - daysForward) + ".png";
+        screenshotName = MyRandom.getDailySeed(1 - daysForward) + ".png";
 
     }
 
@@ -127,9 +127,9 @@ public class DailyScreenshotTaker : MonoBehaviour
                 }
             }
             else if (AppPuzzles)
-                Application.CaptureScreenshot("Twitter/App/" + dayTitle);
+                Application.CaptureScreenshot("Twitter/App/" + screenshotName);
             else
-                Application.CaptureScreenshot("Twitter/MW/" + dayTitle);
+                Application.CaptureScreenshot("Twitter/MW/" + screenshotName);
             
             ready = false;
 
