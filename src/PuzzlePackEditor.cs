@@ -180,7 +180,7 @@ public class CompressedCluePuzzle
     {
         if (fileToInitFrom != string.Empty)
         {
-            string[] words;
+            string[] lines;
 
             if (fullpath)
             {
@@ -194,25 +194,25 @@ public class CompressedCluePuzzle
                 }
 
                 file.Close();
-                words = newStr.Split('\n');
+                lines = newStr.Split('\n');
             }
             else
             {
                 TextAsset file = (TextAsset)Resources.Load("PuzzlePacks/cluePuzzles/" + fileToInitFrom);
                 
-                words = file.text.Split('\n');
+                lines = file.text.Split('\n');
             }
 
-            int xlength_index = words[0].IndexOf('x');
-            int ylength_index = words[0].Substring((xlength_index) + 1).IndexOf('x');
+            int xlength_index = lines[0].IndexOf('x');
+            int ylength_index = lines[0].Substring((xlength_index) + 1).IndexOf('x');
 
 
-            xLen = int.Parse(words[0].Substring(0, xlength_index));
-            yLen = int.Parse(words[0].Substring(xlength_index + 1, ylength_index));
+            xLen = int.Parse(lines[0].Substring(0, xlength_index));
+            yLen = int.Parse(lines[0].Substring(xlength_index + 1, ylength_index));
 
-            Debug.Log(words[0]);
+            Debug.Log(lines[0]);
 
-            int numWords = int.Parse(words[0].Substring((xlength_index + 1) + (ylength_index) + 1));
+            int numWords = int.Parse(lines[0].Substring((xlength_index + 1) + (ylength_index) + 1));
 
             this.puzzle = new char[xLen, yLen];
             this.clueWords = new string[numWords];
@@ -224,7 +224,7 @@ public class CompressedCluePuzzle
                 {
                     // File rows are read top to bottom but stored with y flipped, so the first
                     // grid line goes to y = yLen - 1.
-                    this.puzzle[x, yLen - y - 1] = words[y + 2][x];
+                    this.puzzle[x, yLen - y - 1] = lines[y + 2][x];
                 }
             }
 
@@ -232,13 +232,13 @@ public class CompressedCluePuzzle
 
             for (int i = 0; i < numWords; i ++ )
             {
-                int temp_space_index = words[i + 3 + yLen].IndexOf(" ");
+                int temp_space_index = lines[i + 3 + yLen].IndexOf(" ");
 
-                this.clueWords[i] = words[i + 3 + yLen].Substring(0, temp_space_index);
-                this.clues[i] = words[i + 3 + yLen].Substring(temp_space_index + 1);
+                this.clueWords[i] = lines[i + 3 + yLen].Substring(0, temp_space_index);
+                this.clues[i] = lines[i + 3 + yLen].Substring(temp_space_index + 1);
             }
 
-            this.author = words[(numWords + 3) + yLen];
+            this.author = lines[(numWords + 3) + yLen];
 
             Debug.Log("author: " + this.author);
         }
