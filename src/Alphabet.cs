@@ -56,10 +56,10 @@ public class Alphabet : ISerializable
 		{
 			string letterKey = "Tag"+i+"Letter";
 			string tagKey = "Tag"+i+"Key";
-			string tagValue = "Tag"+i+"Value";
+			string valueKey = "Tag"+i+"Value";
 			char letter = (char)info.GetValue(letterKey, typeof(char));
 			string localKey = (string)info.GetValue(tagKey, typeof(string));
-			string localVal = (string)info.GetValue(tagValue, typeof(string));
+			string localVal = (string)info.GetValue(valueKey, typeof(string));
 			SetTag(letter, localKey, localVal);
 		}
 
@@ -203,10 +203,10 @@ public class Alphabet : ISerializable
 				{
 					string letterKey = "Tag"+count+"Letter";
 					string tagKey = "Tag"+count+"Key";
-					string tagValue = "Tag"+count+"Value";
+					string valueKey = "Tag"+count+"Value";
 					info.AddValue(letterKey, letter);
 					info.AddValue(tagKey, pair.Key);
-					info.AddValue(tagValue, pair.Value);
+					info.AddValue(valueKey, pair.Value);
 					count++;
 				}
 			}
