@@ -101,7 +101,7 @@ public class LevelGroup : MonoBehaviour
         }
         managedLevels = new List<LevelBox>();
         
-        int numberOfPages = 0;
+        int numberOfRows = 0;
         int elementsPerRow = 5;
 
         // Picks the widest row of 5, 4 or 3 that divides the page size evenly, else keeps 5.
@@ -117,10 +117,10 @@ public class LevelGroup : MonoBehaviour
         
         // These are grid rows of one page, not pack pages. Example: 12 per page at 4 per row gives
         // 3 rows; 7 at 5 gives 2.
-        numberOfPages = Mathf.CeilToInt((float) pack.nPuzzlesPerPage / (float) elementsPerRow);
+        numberOfRows = Mathf.CeilToInt((float) pack.nPuzzlesPerPage / (float) elementsPerRow);
 
         int counter = 0;
-        for (int y = 0; y < numberOfPages; y++)
+        for (int y = 0; y < numberOfRows; y++)
         {
             for (int x = 0; x < elementsPerRow; x++)
             {
@@ -129,7 +129,7 @@ public class LevelGroup : MonoBehaviour
                 {
                     // Centres the grid on the origin with 1.46 spacing and row 0 at the top.
                     // Example: 5 per row puts x at -2.92, -1.46, 0, 1.46, 2.92.
-                    Vector3 position = new Vector3(1.46f * (x - (elementsPerRow - 1) / 2.0f), 1.46f * ((numberOfPages - y - 1) - (numberOfPages - 1) / 2.0f), 0);
+                    Vector3 position = new Vector3(1.46f * (x - (elementsPerRow - 1) / 2.0f), 1.46f * ((numberOfRows - y - 1) - (numberOfRows - 1) / 2.0f), 0);
                     GameObject level = Instantiate(Resources.Load("LevelBox"), position, Quaternion.identity) as GameObject;
                     level.transform.parent = levels.transform;
                     // Setting localPosition after parenting keeps the offset relative to the
@@ -143,8 +143,8 @@ public class LevelGroup : MonoBehaviour
         }
         // Puts the paging info just below the bottom row and the page title just above the top
         // row. Example: 3 rows gives y = -2.92 and +2.92.
-        pagingInfo.transform.localPosition = pagingInfo.transform.localPosition.MoveYTo(-1.46f * (numberOfPages - (numberOfPages - 1) / 2.0f));
-        tx_pageName.transform.localPosition = tx_pageName.transform.localPosition.MoveYTo(1.46f * (numberOfPages - (numberOfPages - 1) / 2.0f));
+        pagingInfo.transform.localPosition = pagingInfo.transform.localPosition.MoveYTo(-1.46f * (numberOfRows - (numberOfRows - 1) / 2.0f));
+        tx_pageName.transform.localPosition = tx_pageName.transform.localPosition.MoveYTo(1.46f * (numberOfRows - (numberOfRows - 1) / 2.0f));
 
         // Set puzzlepack information
         packName = pack.name;
@@ -196,7 +196,7 @@ public class LevelGroup : MonoBehaviour
         }
         managedLevels = new List<LevelBox>();
 
-        int numberOfPages = 0;
+        int numberOfRows = 0;
         int elementsPerRow = 5;
 
         for (int x = 5; x >= 3; x--)
@@ -208,17 +208,17 @@ public class LevelGroup : MonoBehaviour
             }
         }
 
-        numberOfPages = Mathf.CeilToInt((float)pack.nPuzzlesPerPage / (float)elementsPerRow);
+        numberOfRows = Mathf.CeilToInt((float)pack.nPuzzlesPerPage / (float)elementsPerRow);
 
         int counter = 0;
-        for (int y = 0; y < numberOfPages; y++)
+        for (int y = 0; y < numberOfRows; y++)
         {
             for (int x = 0; x < elementsPerRow; x++)
             {
                 //Spawn level blocks
                 if (counter < pack.puzzles.Count)
                 {
-                    Vector3 position = new Vector3(1.46f * (x - (elementsPerRow - 1) / 2.0f), 1.46f * ((numberOfPages - y - 1) - (numberOfPages - 1) / 2.0f), 0);
+                    Vector3 position = new Vector3(1.46f * (x - (elementsPerRow - 1) / 2.0f), 1.46f * ((numberOfRows - y - 1) - (numberOfRows - 1) / 2.0f), 0);
                     GameObject level = Instantiate(Resources.Load("LevelBox"), position, Quaternion.identity) as GameObject;
                     level.transform.parent = levels.transform;
                     level.transform.localPosition = position;
@@ -228,8 +228,8 @@ public class LevelGroup : MonoBehaviour
                 counter++;
             }
         }
-        pagingInfo.transform.localPosition = pagingInfo.transform.localPosition.MoveYTo(-1.46f * (numberOfPages - (numberOfPages - 1) / 2.0f));
-        tx_pageName.transform.localPosition = tx_pageName.transform.localPosition.MoveYTo(1.46f * (numberOfPages - (numberOfPages - 1) / 2.0f));
+        pagingInfo.transform.localPosition = pagingInfo.transform.localPosition.MoveYTo(-1.46f * (numberOfRows - (numberOfRows - 1) / 2.0f));
+        tx_pageName.transform.localPosition = tx_pageName.transform.localPosition.MoveYTo(1.46f * (numberOfRows - (numberOfRows - 1) / 2.0f));
 
         // Set puzzlepack information
         packName = pack.name;
