@@ -243,10 +243,10 @@ public class PackListManager : MonoBehaviour
     {
         foreach (PackItem pck in packList.packs)
         {
-            GameObject credit = (GameObject)Instantiate(Resources.Load("PuzzlePackInfo"), content.transform);
-            PuzzlePackInfo info = credit.GetComponent<PuzzlePackInfo>();
+            GameObject packRow = (GameObject)Instantiate(Resources.Load("PuzzlePackInfo"), content.transform);
+            PuzzlePackInfo info = packRow.GetComponent<PuzzlePackInfo>();
             info.init(pck.packName, pck.isCluePack, this);
-            packObjects.Add(credit.GetComponent<PuzzlePackInfo>());
+            packObjects.Add(packRow.GetComponent<PuzzlePackInfo>());
 
             if (!info.checkOwned())
             {
@@ -261,8 +261,8 @@ public class PackListManager : MonoBehaviour
                         GameObject bun = (GameObject)Instantiate(Resources.Load("BundleInfo"), content.transform);
                         bundleList.bundles[bundleInd].laidOut = true;
                         bun.SetActive(false);
-                        credit.transform.SetParent(transform);
-                        credit.transform.SetParent(content.transform);
+                        packRow.transform.SetParent(transform);
+                        packRow.transform.SetParent(content.transform);
                         BundleInfo bundle = bun.GetComponent<BundleInfo>();
                         bundle.name = bundleList.bundles[bundleInd].bundleName;
                         bundle.bundle = bundleList.bundles[bundleInd];
