@@ -75,10 +75,9 @@ public class GamecenterHandler : MonoBehaviour
                 if (success)
                 {
                     int counter = 0;
-                    foreach (LeaderboardRecord item in records)
+                    foreach (LeaderboardRecord record in records)
                     {
                         counter++;
-                        LeaderboardRecord record = (LeaderboardRecord)item;
 
                         // The player's own record is stored under the local user name rather than
                         // a friend display name, so it merges with scores set offline.
@@ -223,14 +222,12 @@ public class GamecenterHandler : MonoBehaviour
                     int printCounter = 0;
 
                     Debug.Log("List len: " + records.Count);
-                    foreach (LeaderboardRecord item in records)
+                    foreach (LeaderboardRecord record in records)
                     {
                         // Only the first pageSize records are printed; any record beyond them just
                         // sets morePages.
                         if (printCounter <= pageSize - 1)
                         {
-                            LeaderboardRecord record = (LeaderboardRecord)item;
-
                             if (record != null)
                                 printCounter++;
 
