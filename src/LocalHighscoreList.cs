@@ -190,13 +190,11 @@ public class LocalHighscoreList
 			
 			if (myGroup.higherIsBetter)
 			{
-				List<LocalHighscore> newlist = this.scores.OrderByDescending(o=>o.score).ToList();
-				this.scores = newlist;
+				this.scores = this.scores.OrderByDescending(o=>o.score).ToList();
 			}
 			else
 			{
-				List<LocalHighscore> newlist = this.scores.OrderBy(o=>o.score).ToList();
-				this.scores = newlist;
+				this.scores = this.scores.OrderBy(o=>o.score).ToList();
 			}
 			if (this.scores.Count > myGroup.maxScores && myGroup.maxScores != 0)
 			{
