@@ -112,12 +112,12 @@ public class LocalHighscoreListManager : MonoBehaviour, ScoreValidatorClass
 			{
 				addGroupConfig(family, groupConfigs.configs["default"].maxScores, groupConfigs.configs["default"].higherIsBetter, groupConfigs.configs["default"].storeMultipleScoresPerUser, groupConfigs.configs["default"].allowOnlyOneSubmissionPerUser);
 			}
-			int theScoresPerRun = groupConfigs.configs[family].maxScores;
-			bool yeah = groupConfigs.configs[family].higherIsBetter;
-			bool store = groupConfigs.configs[family].storeMultipleScoresPerUser;
-			bool OnlyOne = groupConfigs.configs[family].allowOnlyOneSubmissionPerUser;
+			int maxScores = groupConfigs.configs[family].maxScores;
+			bool higherIsBetter = groupConfigs.configs[family].higherIsBetter;
+			bool storeMultipleScoresPerUser = groupConfigs.configs[family].storeMultipleScoresPerUser;
+			bool allowOnlyOneSubmissionPerUser = groupConfigs.configs[family].allowOnlyOneSubmissionPerUser;
 			
-			LocalHighscoreListGroup newGroup = new LocalHighscoreListGroup(family, theScoresPerRun, yeah, store, OnlyOne);
+			LocalHighscoreListGroup newGroup = new LocalHighscoreListGroup(family, maxScores, higherIsBetter, storeMultipleScoresPerUser, allowOnlyOneSubmissionPerUser);
 			groups.Add(family, newGroup);
 			
 			if (verbose)
