@@ -197,30 +197,30 @@ public class LocalHighscoreListManager : MonoBehaviour, ScoreValidatorClass
 	}
 	void loadGroups()
 	{
-		foreach (KeyValuePair<string, LocalHighscoreListPrefixConfig> rib in groupConfigs.configs)
+		foreach (KeyValuePair<string, LocalHighscoreListPrefixConfig> configPair in groupConfigs.configs)
 		{
 			if (verbose)
 			{
-				Debug.Log("loaded " + rib.Key);
+				Debug.Log("loaded " + configPair.Key);
 			}
-			LocalHighscoreListGroup newGroup = PlayerPrefsSerializer.Load<LocalHighscoreListGroup>("LHGroup"+rib.Key) as LocalHighscoreListGroup;
+			LocalHighscoreListGroup newGroup = PlayerPrefsSerializer.Load<LocalHighscoreListGroup>("LHGroup"+configPair.Key) as LocalHighscoreListGroup;
 			
 			if (newGroup == null)
 			{
 				if (verbose)
 				{
-					Debug.Log("created group " + rib.Key);
+					Debug.Log("created group " + configPair.Key);
 				}
-				newGroup = new LocalHighscoreListGroup(rib.Value.prefix, rib.Value.maxScores, rib.Value.higherIsBetter, rib.Value.storeMultipleScoresPerUser, rib.Value.allowOnlyOneSubmissionPerUser);
+				newGroup = new LocalHighscoreListGroup(configPair.Value.prefix, configPair.Value.maxScores, configPair.Value.higherIsBetter, configPair.Value.storeMultipleScoresPerUser, configPair.Value.allowOnlyOneSubmissionPerUser);
 				
 				newGroup.saveGroup();
 			}
-			groups.Add(rib.Key, newGroup);
-			Debug.Log("printing group " + rib.Key);
-			foreach (KeyValuePair<string, LocalHighscoreList> rib2 in groups[rib.Key].highscoreLists)
+			groups.Add(configPair.Key, newGroup);
+			Debug.Log("printing group " + configPair.Key);
+			foreach (KeyValuePair<string, LocalHighscoreList> listPair in groups[configPair.Key].highscoreLists)
 			{
-				Debug.Log("seed: " + rib2.Key);
-				LocalHighscoreList list = getScores(rib.Key, rib2.Key);
+				Debug.Log("seed: " + listPair.Key);
+				LocalHighscoreList list = getScores(configPair.Key, listPair.Key);
 			}
 		}
 	}
