@@ -25,8 +25,7 @@ public class NoodleBackHandler : MonoBehaviour {
 
 	public BackDelegate PeekBackStack() {
 		if (backStack.Count > 0) {
-			BackDelegate topDelegate = backStack.Peek();
-			return topDelegate;
+			return backStack.Peek();
 		}
 		return null;
 	}
