@@ -229,87 +229,87 @@ public class LocalHighscoreList
 
    public string toStringNamesAndScores(string spacer = ", ", string playerColor="", int page = 0, int page_size = 9999999)
 	{
-	   string me = string.Empty;
+	   string text = string.Empty;
 	   int r = 0;
 	   foreach (LocalHighscore h in this.scores)
 	   {
 		   if (r >= page * page_size && r < page * page_size + page_size)
 		   {
-		   		if (me != string.Empty)
-					me += "\n";
+		   		if (text != string.Empty)
+					text += "\n";
 		   			
 				if (h.name == LocalHighscoreListManager.CURRENT_LOCAL_USER)
 				{
 					if (playerColor != string.Empty)
-						me += "<#" + playerColor + ">You" + spacer + MyRandom.secsToString(h.score, false) + "</color>";
+						text += "<#" + playerColor + ">You" + spacer + MyRandom.secsToString(h.score, false) + "</color>";
 					else
-						me += "You" + spacer + MyRandom.secsToString(h.score, false);
+						text += "You" + spacer + MyRandom.secsToString(h.score, false);
 				}
 				else
 				{
-		   			me += LocalHighscoreListManager.Friends_List.getDisplayName(h.name) + spacer + MyRandom.secsToString(h.score, false);
+		   			text += LocalHighscoreListManager.Friends_List.getDisplayName(h.name) + spacer + MyRandom.secsToString(h.score, false);
 				}
 			}
 			r++;
 		}
 		
-		return me;
+		return text;
 	}
    public string toStringNamesOnly(string playerColor="", int page = 0, int page_size = 9999999)
 	{
-	   string me = string.Empty;
+	   string text = string.Empty;
 	   int r = 0;
 	   foreach (LocalHighscore h in this.scores)
 	   {
 		   if (r >= page * page_size && r < page * page_size + page_size)
 		   {
-				if (me != string.Empty)
-					me += "\n";
+				if (text != string.Empty)
+					text += "\n";
 					
 				if (h.name == LocalHighscoreListManager.CURRENT_LOCAL_USER)
 				{
 					if (playerColor != string.Empty)
-						me += "<#" + playerColor + ">You</color>";
+						text += "<#" + playerColor + ">You</color>";
 					else
-						me += "You";
+						text += "You";
 				}
 				else
 				{
-					me += LocalHighscoreListManager.Friends_List.getDisplayName(h.name);
+					text += LocalHighscoreListManager.Friends_List.getDisplayName(h.name);
 				}
 			}
 			r++;
 		}
 		
-		return me;
+		return text;
 	}
    public string toStringScoresOnly(string playerColor="", int page = 0, int page_size = 9999999)
 	{
-	   string me = string.Empty;
+	   string text = string.Empty;
 	   int r = 0;
 	   foreach (LocalHighscore h in this.scores)
 	   {
 		   if (r >= page * page_size && r < page * page_size + page_size)
 		   {
-				if (me != string.Empty)
-					me += "\n";
+				if (text != string.Empty)
+					text += "\n";
 					
 				if (h.name == LocalHighscoreListManager.CURRENT_LOCAL_USER)
 				{
 					if (playerColor != string.Empty)
-						me += "<#" + playerColor + ">"+ MyRandom.secsToString(h.score, false) + "</color>";
+						text += "<#" + playerColor + ">"+ MyRandom.secsToString(h.score, false) + "</color>";
 					else
-						me += MyRandom.secsToString(h.score, false);
+						text += MyRandom.secsToString(h.score, false);
 				}
 				else
 				{
-					me += MyRandom.secsToString(h.score, false);
+					text += MyRandom.secsToString(h.score, false);
 				}
 			}
 			r++;
 		}
 		
-		return me;
+		return text;
 	}
    
 }

@@ -1117,11 +1117,11 @@ public class TypeShiftPuzzleManager : MonoBehaviour {
                     // A clue word may be "letters~display"; display characters that appear in the
                     // letter part are drawn in the good colour, and the rest are muted.
                     if (clues[i].clueWord.Contains("~")) {
-                        string poopleWord = clues[i].clueWord.Substring(0, clues[i].clueWord.IndexOf("~"));
+                        string letters = clues[i].clueWord.Substring(0, clues[i].clueWord.IndexOf("~"));
                         string display = clues[i].clueWord.Substring(clues[i].clueWord.IndexOf("~") + 1);
                         tx_clue.text += "</s></color>: <#" + goodHex + ">";
                         foreach (char c in display) {
-                            if (poopleWord.Contains(c + "")) {
+                            if (letters.Contains(c + "")) {
                                 tx_clue.text += c;
                             } else {
                                 tx_clue.text += "<#" + mutedHex + ">" + c + "</color>";
