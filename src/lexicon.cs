@@ -433,7 +433,7 @@ public class Lexicon :  ISerializable, IEnumerable<string>
 		
 		public string ChooseWordOfSize(int size)
 		{
-			var wordsList = this.Where(s => s.Length == size).ToList();
+			var wordsList = ChooseWordsOfSize(size);
 
 			// Random.Range with int arguments excludes the upper bound, so the index stays within
 			// the list.
